@@ -1,0 +1,11 @@
+/// <summary>
+/// Archer steps, from HIDING through to FINISHED.
+/// </summary>
+enum ArcherState
+{
+	HIDING,
+	EMERGING,
+	AIMING,
+	RELOADING,
+	FINISHED
+}

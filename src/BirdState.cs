@@ -1,0 +1,9 @@
+/// <summary>
+/// DEAD is the final state; SPIRALING comes before it.
+/// </summary>
+enum BirdState
+{
+	FLYING,
+	SPIRALING,
+	DEAD
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Horizontal anchoring of drawn text.
+/// </summary>
+enum GameTextAlignment
+{
+	LEFT,
+	CENTER,
+	RIGHT
+}

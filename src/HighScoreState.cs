@@ -1,0 +1,9 @@
+/// <summary>
+/// Screen phases of the high score display.
+/// </summary>
+enum HighScoreState
+{
+	WAITING,
+	PRESENTING,
+	ALERTING
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether the knife traps are currently active.
+/// </summary>
+enum KnifeTrapManagerState
+{
+	IDLE,
+	ACTIVE
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Oil guard phases, from IDLE through to FINISHED.
+/// </summary>
+enum OilGuardState
+{
+	IDLE,
+	POURING,
+	FINISHED
+}

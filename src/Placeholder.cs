@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members; it is an empty type.
+/// </summary>
+class Placeholder
+{
+}

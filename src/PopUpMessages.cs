@@ -1,0 +1,18 @@
+/// <summary>
+/// Training prompts and reminders, one of each per hazard.
+/// </summary>
+enum PopUpMessages
+{
+	TRAINING_GRIP,
+	TRAINING_AUTOPTERONS,
+	TRAINING_OIL,
+	TRAINING_BIRDS,
+	TRAINING_KNIVES,
+	TRAINING_ARCHERS,
+	REMINDER_GRIP,
+	REMINDER_AUTOPTERONS,
+	REMINDER_OIL,
+	REMINDER_BIRDS,
+	REMINDER_KNIVES,
+	REMINDER_ARCHERS
+}

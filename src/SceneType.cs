@@ -1,0 +1,26 @@
+/// <summary>
+/// _NOTHING is first, so a default value means no scene.
+/// </summary>
+enum SceneType
+{
+	_NOTHING,
+	LOGO,
+	PAUSE,
+	LEVEL,
+	MENU,
+	OPTIONS,
+	ACHIEVEMENTS,
+	TREASURE_COLLECTION,
+	STATS,
+	HIGH_SCORES,
+	SUBMIT_SCORE,
+	EXTRAS,
+	TOWER_SELECT,
+	TRAINING_TOWERS,
+	POPUP,
+	ACHIEVEMENT_DISPLAY,
+	CONFIRM_QUIT,
+	FAUX_SCORES,
+	NAG_SCREEN,
+	TEST
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Treasure lifecycle, from IDLE through to FINISHED.
+/// </summary>
+enum TreasureState
+{
+	IDLE,
+	DISAPPEARING,
+	FINISHED
+}

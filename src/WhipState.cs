@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether the whip is currently drawn.
+/// </summary>
+enum WhipState
+{
+	VISIBLE,
+	HIDDEN
+}
