@@ -45,7 +45,7 @@ class AchievementDisplay : GameScene
             gsOverlay.clr.fA = 0;
 
             // The card image is whatever file name the scene was given in sCurrentFile.
-            gsAchievement = new GameSprite(GameScene.sCurrentFile, 1);
+            gsAchievement = new GameSprite(sCurrentFile, 1);
             GameSprite.SetOrigin(ref gsAchievement, gsAchievement.fWidth / 2, gsAchievement.fHeight / 2);
             gsAchievement.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
             gsAchievement.fDepth = 0.01f;

@@ -172,7 +172,7 @@ class CollapsibleGrip
 
         // Only a NORMAL grip snaps, so repeated calls while falling or finished play the sound
         // once and never restart the fall.
-        if (state == CollapsibleGripState.NORMAL)
+        if (state == CollapsibleGripState.IDLE)
         {
 
             GameAudio.PlaySFX(iSndSnap);

@@ -90,7 +90,7 @@ class Extras : GameScene
         {
             // Create a semi-transparent background
             // window for the options using a sprite
-            gsBackground = new GameSprite("options", (int)uLayer.GUI);
+            gsBackground = new GameSprite("options", 1);
             gsBackground.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
             gsBackground.fDepth = 0.01f;
             // Origin at the sprite's centre makes the scale animation grow the window around the
@@ -228,9 +228,9 @@ class Extras : GameScene
         }
 
         // If the user has returned
-        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameButtons.SELECT]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GameButtons.LT]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GameButtons.B]) ||
+        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) ||
             gbmX.Clicked(iBtnX))
         {
             // Finish this scene

@@ -89,7 +89,7 @@ internal class FauxScores : GameScene
         else
         {
             // Create a semi-transparent background window for the high scores window using a sprite
-            gsBackground = new GameSprite("options", (Int32)uLayer.GUI);
+            gsBackground = new GameSprite("options", 1);
             gsBackground.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
             GameSprite.SetOrigin(ref gsBackground, gsBackground.fWidth / 2, gsBackground.fHeight / 2);
             gsBackground.fDepth = 0f;
@@ -354,9 +354,9 @@ internal class FauxScores : GameScene
         fTitleAlpha += (255 - fTitleAlpha) * 0.025f;
 
         // If the user has returned
-        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameButtons.SELECT]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GameButtons.LT]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GameButtons.B]) ||
+        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) ||
             gbmX.Clicked(iBtnX))
         {
             // The scene just below this one is made visible and re-initialized, matching the way

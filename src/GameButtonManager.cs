@@ -188,8 +188,8 @@ class GameButtonManager
                     {
                         bRight = true;
                     }
-                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.DOWN]) || 
-                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BOTTOM_ARROW]) || bRight)
+                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ARROW_DOWN]) || 
+                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.DPAD_DOWN]) || bRight)
                     {
                         bool bPlayed = true;
                         // There is no wrap: at the last button nothing moves and no sound plays.
@@ -232,8 +232,8 @@ class GameButtonManager
                         }
                     }
                     // Both directions can fire in one update; down is applied first.
-                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.UP]) ||
-                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.TOP_ARROW]) || bLeft)
+                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ARROW_UP]) ||
+                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.DPAD_UP]) || bLeft)
                     {
                         bool bPlayed = true;
                         if (iSelected == 0)
@@ -285,8 +285,8 @@ class GameButtonManager
                     {
                         bLeft = true;
                     }
-                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.RIGHT]) ||
-                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.RIGHT_ARROW]) || bRight)
+                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ARROW_RIGHT]) ||
+                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.DPAD_RIGHT]) || bRight)
                     {
                         bool bPlayed = true;
                         if (iSelected == Button.Count - 1)
@@ -324,8 +324,8 @@ class GameButtonManager
                             GameAudio.PlaySFX(iSoundHighlight);
                         }
                     }
-                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.LEFT]) ||
-                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.LEFT_ARROW]) || bLeft)
+                    if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ARROW_LEFT]) ||
+                        GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.DPAD_LEFT]) || bLeft)
                     {
                         bool bPlayed = true;
                         if (iSelected == 0)

@@ -107,7 +107,6 @@ internal static class GameDataManager
 		Data = xs.Deserialize(sw.BaseStream) as GameData;
 		
 		fs.Close();
-		sw.Close();
 		
 		Screen.SetResolution(Data.iScreenWidth, Data.iScreenHeight, true);
 	}

@@ -1,47 +1,6 @@
 using System;
 
 // *************************************************************************************************
-// * SceneType
-// *
-// * A scene identifier for which scene to be added / removed from the scene list.
-// *************************************************************************************************
-public enum SceneType
-{
-	/// <summary>
-	/// NONE must stay 0. An unset NextScene is NONE, so a finished scene with no successor is
-	/// removed without adding another.
-	/// </summary>
-	NONE,
-	LOGO,
-	
-	PAUSE,
-	LEVEL,
-	
-	MENU,
-	OPTIONS,
-	ACHIEVEMENTS,
-	TREASURE_COLLECTION,
-	STATS,
-	HIGH_SCORES,
-	SUBMIT_SCORE,
-    EXTRAS,
-    TOWER_SELECT,
-    TRAINING_TOWERS,
-    
-    POPUP,
-    ACHIEVEMENT_DISPLAY,
-    CONFIRM_QUIT,
-    
-    FAUX_SCORES,
-    NAG_SCREEN,
-
-	/// <summary>
-	/// Count marker, kept last.
-	/// </summary>
-	NUM_SCENES,
-};
-
-// *************************************************************************************************
 // * SceneState
 // *
 // * Used to finish scene or fade in / out

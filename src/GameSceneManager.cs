@@ -56,7 +56,7 @@ internal static class GameSceneManager
 				Scene[i].CleanUp();
 				
 				// Create the next scene
-				if(Scene[i].NextScene != SceneType.NONE)
+				if(Scene[i].NextScene != SceneType._NOTHING)
 					AddScene(Scene[i].NextScene, Scene[i].sNextFile);
 				
 				// Remove this scene
@@ -123,7 +123,7 @@ internal static class GameSceneManager
 	/// <param name="sFile">The xml file to be parsed.</param>
 	public static void AddScene(SceneType type, string sFile)
 	{
-		// Maps the type to its scene class. NONE and unknown types get a plain GameScene that does
+		// Maps the type to its scene class. _NOTHING and unknown types get a plain GameScene that does
 		// nothing.
 		GameScene gs;
 		

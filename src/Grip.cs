@@ -289,14 +289,14 @@ class Grip
 
             case GripState.IDLE:
                 gsGripGlow.clr.fA = 0;
-                if (levelPacket.player.state == PlayerState.ATTACHING || levelPacket.player.state == PlayerState.SWINGING)
+                if (levelPacket.player.state == PlayerState.ATTACHING || levelPacket.player.state == PlayerState.HANGING)
                     gsGripToken.clr.fA = 0;
                 break;
 
             case GripState.FLASHING:
                 // A flashing grip shows its glow only while the player is not attaching or
                 // swinging; otherwise both sprites hide.
-                if (levelPacket.player.state != PlayerState.ATTACHING && levelPacket.player.state != PlayerState.SWINGING)
+                if (levelPacket.player.state != PlayerState.ATTACHING && levelPacket.player.state != PlayerState.HANGING)
                     gsGripGlow.clr.fA = 255;
                 else
                 {

@@ -321,8 +321,8 @@ class Level : GameScene
         gbmPause.Update(State != SceneState.FADING_OUT);
         // The action button only responds while birds or knives are active. The same condition
         // guards the click and the drawing.
-        gbmActions.Update(levelPacket.birds.state != BirdManagerState.IDLE || levelPacket.knives.state != KnifeTrapManagerState.IDLE);
-        if ((levelPacket.birds.state != BirdManagerState.IDLE || levelPacket.knives.state != KnifeTrapManagerState.IDLE) && gbmActions.Clicked(iBtnAction))
+        gbmActions.Update(levelPacket.birds.state != FlockState._NOTHING || levelPacket.knives.state != KnifeTrapManagerState.IDLE);
+        if ((levelPacket.birds.state != FlockState._NOTHING || levelPacket.knives.state != KnifeTrapManagerState.IDLE) && gbmActions.Clicked(iBtnAction))
         {
             levelPacket.player.StartSwording(ref levelPacket);
         }
@@ -619,7 +619,7 @@ class Level : GameScene
         GameSprite.EndDraw();
 
         // Drawn under the same condition that enables the action button in the update.
-        if (levelPacket.birds.state != BirdManagerState.IDLE || levelPacket.knives.state != KnifeTrapManagerState.IDLE)
+        if (levelPacket.birds.state != FlockState._NOTHING || levelPacket.knives.state != KnifeTrapManagerState.IDLE)
         {
             gbmActions.Draw(bTop, fBaseDepth);
         }
@@ -639,7 +639,7 @@ class Level : GameScene
 
         GameSprite.EndDraw();
 
-        if (levelPacket.birds.state != BirdManagerState.IDLE || levelPacket.knives.state != KnifeTrapManagerState.IDLE)
+        if (levelPacket.birds.state != FlockState._NOTHING || levelPacket.knives.state != KnifeTrapManagerState.IDLE)
         {
             gbmActions.PostDraw(bTop, fBaseDepth);
         }

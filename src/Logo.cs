@@ -45,9 +45,9 @@ class Logo : GameScene
         sprLogo.v2Position.fY = GameScreen.Height / 2;
         // A mouse click, any keyboard key, any gamepad button or the timeout all end the logo.
         if (GameInput.Clicked(ref GameInput.bhMouseLeftButton)) bMoveOn = true;
-        for (int i = 0; i < (int)GameKeyboardButtons.NUM_KEYS; i++)
+        for (int i = 0; i < GameInput.KEYBOARD_BUTTONS; i++)
             if (GameInput.Clicked(ref GameInput.bhKeyboard[i])) bMoveOn = true;
-        for (int i = 0; i < (int)GamePadButtons.NUM_KEYS; i++)
+        for (int i = 0; i < GameInput.GAMEPAD_BUTTONS; i++)
             if (GameInput.Clicked(ref GameInput.bhGamePad[i])) bMoveOn = true;
         if (dEndTime < GamePacket.TotalTime()) bMoveOn = true;
 

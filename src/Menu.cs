@@ -203,13 +203,13 @@ internal class Menu : GameScene
 
         if (gbmMenu.Clicked(iBtnPlayID))
         {
-            GameSceneManager.AddScene(SceneType.TOWER_SELECT);
+            GameSceneManager.AddScene(SceneType.TOWER_SELECT, string.Empty);
         }
         if (gbmMenu.Clicked(iBtnOptionsID))
-            GameSceneManager.AddScene(SceneType.OPTIONS);
+            GameSceneManager.AddScene(SceneType.OPTIONS, string.Empty);
 
         if (gbmMenu.Clicked(iBtnHighScoresID))
-            GameSceneManager.AddScene(SceneType.EXTRAS);
+            GameSceneManager.AddScene(SceneType.EXTRAS, string.Empty);
 
         if (gbmMenu.Clicked(iBtnFacebookID))
             GameWeb.OpenURL("https://www.facebook.com/examplestudio");

@@ -71,8 +71,8 @@ internal class NagScreen : GameScene
         v2TitlePosition = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2 - 220);
 
         gbmOptions = new GameButtonManager("button_down", "button_up", "browse", "tondu", 20, ButtonLayout._NOTHING, .10f);
-        iBtnNoThanks = gbmOptions.AddButton("btn_style", new GameVector(GameScreen.Width / 2 - 75, GameScreen.Height / 2 + 185), GameString.BTN_CANCEL, GamePadButtons.X);
-        iBtnPurchase = gbmOptions.AddButton("btn_style", new GameVector(GameScreen.Width / 2 + 75, GameScreen.Height / 2 + 185), GameString.BTN_PURCHASE, GamePadButtons.Y);
+        iBtnNoThanks = gbmOptions.AddButton("btn_style", new GameVector(GameScreen.Width / 2 - 75, GameScreen.Height / 2 + 185), GameString.BTN_CANCEL, GamePadButtons.X, GameKeyboardButtons._NOTHING);
+        iBtnPurchase = gbmOptions.AddButton("btn_style", new GameVector(GameScreen.Width / 2 + 75, GameScreen.Height / 2 + 185), GameString.BTN_PURCHASE, GamePadButtons.Y, GameKeyboardButtons._NOTHING);
 
         string sTemp;
         GameLocalization.GetString(GameString.NAG_MESSAGE, out sTemp);

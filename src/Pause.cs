@@ -30,7 +30,7 @@ class Pause : GameScene
         }
         else
         {
-            gsOverlay = new GameSprite("black", (int)LoadOptions.MODELS);
+            gsOverlay = new GameSprite("black", 1);
             GameSprite.SetOrigin(ref gsOverlay, 0, 0);
             gsOverlay.v2Position = new GameVector(0f);
             gsOverlay.v2Scale = new GameVector(GameScreen.Width, GameScreen.Height);

@@ -54,7 +54,7 @@ class PopUp : GameScene
         }
         else
         {
-            gsBackground = new GameSprite("submit_score", (int)LoadOptions.MODELS);
+            gsBackground = new GameSprite("submit_score", 1);
             GameSprite.SetOrigin(ref gsBackground, gsBackground.fWidth / 2, gsBackground.fHeight / 2);
             gsBackground.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
             gsBackground.fDepth = 0.01f;

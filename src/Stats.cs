@@ -81,7 +81,7 @@ class Stats : GameScene
 			bShowReminder = true;
         }
 
-        gsBackground = new GameSprite("stats", (int)LoadOptions.MODELS);
+        gsBackground = new GameSprite("stats", 1);
         gsBackground.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
         GameSprite.SetOrigin(ref gsBackground, gsBackground.fWidth / 2, gsBackground.fHeight / 2);
         gsBackground.fDepth = 0.00f;
@@ -164,7 +164,7 @@ class Stats : GameScene
 
         // Counts the treasure types collected at least once; that number sizes the grid.
         iTreasureCount = 0;
-        for (int i = 0; i < (int)TreasureType.TOTAL; i++)
+        for (int i = 0; i < (int)TreasureType._NOTHING; i++)
         {
             if (LevelStats.iLevelTreasureStats[i] > 0)
             {
@@ -240,7 +240,7 @@ class Stats : GameScene
 
                     // Scans forward from the last type found, so cells receive the collected types
                     // in enum order and no type repeats.
-                    for (int a = count + 1; a < (int)TreasureType.TOTAL; a++)
+                    for (int a = count + 1; a < (int)TreasureType._NOTHING; a++)
                     {
                         if (LevelStats.iLevelTreasureStats[a] > 0)
                         {
@@ -253,7 +253,7 @@ class Stats : GameScene
 
                         string s;
                         s = Treasure.GetTreasureString((TreasureType)count);
-                        gsTreasure[j, i] = new GameSprite(s, (int)LoadOptions.MODELS);
+                        gsTreasure[j, i] = new GameSprite(s, 1);
                         // Column j sits at (j+1)/(w+1) of a 225 px span. With w = 3 the offsets
                         // are 56.25, 112.5 and 168.75.
                         gsTreasure[j, i].v2Position = new GameVector(v2.fX + 225f * ((float)(j + 1) / (iTreasureWidth + 1)), v2.fY + 225f * ((float)(i + 1) / (iTreasureHeight + 1)));
@@ -264,7 +264,7 @@ class Stats : GameScene
                     else
                     {
                         string s = Treasure.GetTreasureString(TreasureType.AMETHYST);
-                        gsTreasure[j, i] = new GameSprite(s, (int)LoadOptions.MODELS);
+                        gsTreasure[j, i] = new GameSprite(s, 1);
                         gsTreasure[j, i].v2Position = new GameVector(v2.fX + 225f * ((float)(j + 1) / (iTreasureWidth + 1)), v2.fY + 225f * ((float)(i + 1) / (iTreasureHeight + 1)));
                         GameSprite.SetOrigin(ref gsTreasure[j, i], gsTreasure[j, i].fWidth / 2, gsTreasure[j, i].fHeight / 2);
                         gsTreasure[j, i].fDepth = 0.02f;
@@ -278,7 +278,7 @@ class Stats : GameScene
         #region Achievements
 
         int count2 = 0;
-        for (int i = 0; i < (int)Level.Achievements.TOTAL; i++)
+        for (int i = 0; i < (int)GameAchievement.ACHIEVEMENT_COUNT; i++)
         {
             if (LevelStats.bLevelAchievements[i])
             {
@@ -292,7 +292,7 @@ class Stats : GameScene
         }
 
         int count3 = 0;
-        for (int i = 0; i < (int)Level.Achievements.TOTAL; i++)
+        for (int i = 0; i < (int)GameAchievement.ACHIEVEMENT_COUNT; i++)
         {
             if (LevelStats.bLevelAchievements[i])
             {
@@ -310,7 +310,7 @@ class Stats : GameScene
                 GameSprite.SetOrigin(ref gsAchievement[count3], gsAchievement[count3].fWidth / 2, gsAchievement[count3].fHeight * 0.8f);
                 // Depth rises slightly with achievement index so later badges layer consistently
                 // above earlier ones.
-                gsAchievement[count3].fDepth = 0.03f + (((float)i) / ((int)Level.Achievements.TOTAL) / 10f);
+                gsAchievement[count3].fDepth = 0.03f + (((float)i) / ((int)GameAchievement.ACHIEVEMENT_COUNT) / 10f);
                 gsAchievement[count3].clr = new GameColor(255, 255, 255, 64);
 
                 count3++;

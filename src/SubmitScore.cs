@@ -22,6 +22,7 @@ class SubmitScore : GameScene
     private int iPerformanceCurrent;
 
     private float fTitleAlpha;
+    private const float fInMultiplier = 1f;
 
     private GameButtonManager gbmX;
     private int iBtnX;
@@ -70,7 +71,7 @@ class SubmitScore : GameScene
         iBtnSubmitID = gbmOptions.AddButton("btn_style", new GameVector((GameScreen.Width / 2) + 60 + 50, (GameScreen.Height / 2) + 46 + 15), GameString.BTN_POST);
 
 
-        gtbName = new GameTextBox("textbox", new GameVector((GameScreen.Width / 2) - 190, (GameScreen.Height / 2) - 65), "arial", 14, fBaseDepth, 0.01f, sTitle, GameLocalization.sText[(int)GameString.SUBMIT_INITIALS], false, "*");
+        gtbName = new GameTextBox("textbox", new GameVector((GameScreen.Width / 2) - 190, (GameScreen.Height / 2) - 65), "arial", 14, fBaseDepth, 0.01f, sTitle, GameLocalization.sText[(int)GameString.SUBMIT_SCORE_PLAYER_NAME], false, "*");
         gtbName.sForbidden.Add("&");
         gtbName.sForbidden.Add(",");
         gtbName.sForbidden.Add("<");
@@ -116,9 +117,9 @@ class SubmitScore : GameScene
             State = SceneState.FINISHED;
             NextScene = SceneType._NOTHING;
         }
-        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)InputType.START_BUTTON]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadInput.A_BUTTON]) || 
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadInput.B_BUTTON]) ||
+        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) || 
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.START]) ||
             gbmX.Clicked(iBtnX))
         {
             GameSceneManager.Scene[GameSceneManager.Scene.Count - 2].bVisible = true;

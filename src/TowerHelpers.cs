@@ -578,7 +578,7 @@ class TreasureManager
 			// Pickups while on a grip are credited now. Pickups while jumping are held in
 			// iFlightTreasureStats until AwardTreasures.
 			if(levelPacket.player.state == PlayerState.ANGLING || levelPacket.player.state == PlayerState.ATTACHING
-				|| levelPacket.player.state == PlayerState.IDLE)
+				|| levelPacket.player.state == PlayerState.HANGING)
 			{
 				GameDataManager.Data.iTreasure[treasureIndex]++;
 				

@@ -33,6 +33,7 @@ class TowerSelect : GameScene
     private float[] fOptionAlpha = new float[6];
     private double dOptionAlphaTimer;
     private int iNext;
+    private const float fInMultiplier = 1f;
 
     private GameButtonManager gbmX;
     private int iBtnX;
@@ -155,9 +156,9 @@ class TowerSelect : GameScene
             bVisible = false;
             GameSceneManager.AddScene(SceneType.HIGH_SCORES, string.Empty);
         }
-        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)InputType.START_BUTTON]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadInput.A_BUTTON]) ||
-            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadInput.B_BUTTON]) ||
+        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) ||
+            GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) ||
             gbmX.Clicked(iBtnX))
         {
             State = SceneState.FINISHED;

@@ -65,7 +65,7 @@ class TrainingTowers : GameScene
 		else
 		{
 			// sprite
-			gsBackground = new GameSprite("options");
+			gsBackground = new GameSprite("options", 1);
 			gsBackground.v2Position = new GameVector(GameScreen.Width/2, GameScreen.Height/2);
 			gsBackground.fDepth = 0.01f;
 			GameSprite.SetOrigin(ref gsBackground, gsBackground.fWidth / 2, gsBackground.fHeight / 2);
@@ -400,7 +400,7 @@ class TrainingTowers : GameScene
 			
 			for (int i = 0; i < MAX_TOWERS; i++)
 			{
-				gsPrincess[i] = new GameSprite("icon_princess");
+				gsPrincess[i] = new GameSprite("icon_princess", 1);
 				// Icons sit in a row to the right of the buttons, one row every BUTTON_VERT (85)
 				// px.
 				gsPrincess[i].v2Position = new GameVector(GameScreen.Width / 2 + 165, GameScreen.Height / 2 + BUTTON_VERT * i - 95);
@@ -409,7 +409,7 @@ class TrainingTowers : GameScene
 				// Page one reads progress slots 0..2; page two reads slots 3..5.
 				gsPrincess[i].clr = new GameColor(255, 255, 255, GameDataManager.Data.bTowers[i] ? 255 : 92);
 				
-				gsSkull[i] = new GameSprite("icon_skull");
+				gsSkull[i] = new GameSprite("icon_skull", 1);
 				gsSkull[i].v2Position = new GameVector(GameScreen.Width / 2 + 145, GameScreen.Height / 2 + BUTTON_VERT * i - 95);
 				GameSprite.SetOrigin(ref gsSkull[i], gsSkull[i].fWidth / 2, gsSkull[i].fHeight / 2);
 				gsSkull[i].fDepth = 0.02f;
@@ -417,15 +417,15 @@ class TrainingTowers : GameScene
 				
 				if (i == 0)
 				{
-					gsMetal[i] = new GameSprite("icon_nickel");
+					gsMetal[i] = new GameSprite("icon_nickel", 1);
 				}
 				else if (i == 1)
 				{
-					gsMetal[i] = new GameSprite("icon_nickel");
+					gsMetal[i] = new GameSprite("icon_nickel", 1);
 				}
 				else
 				{
-					gsMetal[i] = new GameSprite("icon_copper");
+					gsMetal[i] = new GameSprite("icon_copper", 1);
 				}
 					
 				gsMetal[i].v2Position = new GameVector(GameScreen.Width / 2 + 125, GameScreen.Height / 2 + BUTTON_VERT * i - 95);
@@ -474,13 +474,13 @@ class TrainingTowers : GameScene
 			
 			for (int i = 0; i < MAX_TOWERS; i++)
 			{
-				gsPrincess[i] = new GameSprite("icon_princess");
+				gsPrincess[i] = new GameSprite("icon_princess", 1);
 				gsPrincess[i].v2Position = new GameVector(GameScreen.Width / 2 + 165, GameScreen.Height / 2 + BUTTON_VERT * i - 95);
 				GameSprite.SetOrigin(ref gsPrincess[i], gsPrincess[i].fWidth / 2, gsPrincess[i].fHeight / 2);
 				gsPrincess[i].fDepth = 0.02f;
 				gsPrincess[i].clr = new GameColor(255, 255, 255, GameDataManager.Data.bTowers[i + 3] ? 255 : 92);
 				
-				gsSkull[i] = new GameSprite("icon_skull");
+				gsSkull[i] = new GameSprite("icon_skull", 1);
 				gsSkull[i].v2Position = new GameVector(GameScreen.Width / 2 + 145, GameScreen.Height / 2 + BUTTON_VERT * i - 95);
 				GameSprite.SetOrigin(ref gsSkull[i], gsSkull[i].fWidth / 2, gsSkull[i].fHeight / 2);
 				gsSkull[i].fDepth = 0.02f;
@@ -488,15 +488,15 @@ class TrainingTowers : GameScene
 				
 				if (i == 0)
 				{
-					gsMetal[i] = new GameSprite("icon_silver");
+					gsMetal[i] = new GameSprite("icon_silver", 1);
 				}
 				else if (i == 1)
 				{
-					gsMetal[i] = new GameSprite("icon_gold");
+					gsMetal[i] = new GameSprite("icon_gold", 1);
 				}
 				else
 				{
-					gsMetal[i] = new GameSprite("icon_platinum");
+					gsMetal[i] = new GameSprite("icon_platinum", 1);
 				}
 					
 				gsMetal[i].v2Position = new GameVector(GameScreen.Width / 2 + 125, GameScreen.Height / 2 + BUTTON_VERT * i - 95);

@@ -56,7 +56,7 @@ class TreasureCollection : GameScene
 		}
 		else
 		{
-			gsBackground = new GameSprite("options");
+			gsBackground = new GameSprite("options", 1);
 			gsBackground.fDepth = 0.01f;
 			GameSprite.SetOrigin(ref gsBackground, gsBackground.fWidth / 2, gsBackground.fHeight / 2);
 			gsBackground.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
@@ -133,7 +133,7 @@ class TreasureCollection : GameScene
 							int iIndex = i * 5 + j;
 							if (iIndex == iNext)
 							{
-								gsTreasure[iIndex] = new GameSprite(Treasure.GetTreasureString((TreasureType)iIndex));
+								gsTreasure[iIndex] = new GameSprite(Treasure.GetTreasureString((TreasureType)iIndex), 1);
 								gsTreasure[iIndex].v2Position = new GameVector(GameScreen.Width / 2f + 60 * (j - 2), GameScreen.Height / 2f + 59 * (i - 2) + 10);
 								GameSprite.SetOrigin(ref gsTreasure[iIndex], gsTreasure[iIndex].fWidth / 2, gsTreasure[iIndex].fHeight / 2);
 								gsTreasure[iIndex].fDepth = 0.02f;

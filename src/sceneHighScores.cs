@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 using UnityEngine;
 
-enum HighScoreState { WAITING, PRESENTING, ALERTING };
-
 class HighScores : GameScene
 {
     const int MAX_ENTRIES = 6;
@@ -343,9 +341,9 @@ class HighScores : GameScene
             GameLocalization.GetString(GameString.HIGH_SCORES_ALERT, out sMessage);
         }
 
-        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)Key.BACK])
-            ||  GameInput.Clicked(ref GameInput.bhGamePad[(int)Button.CANCEL]) 
-            ||  GameInput.Clicked(ref GameInput.bhGamePad[(int)Button.START]) 
+        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE])
+            ||  GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) 
+            ||  GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) 
             ||  gbmX.Clicked(iBtnX))
         {
             // Closing makes the scene below this one visible again and reinitializes it before
