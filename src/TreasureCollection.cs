@@ -87,7 +87,7 @@ class TreasureCollection : GameScene
 			
 			// Counts treasures held at least once. For 7 of 25: 7/25 = 0.28, shown as "7/25
 			// (28%)".
-			sPercentage = iTotal + "/" + 25 + " " + "(" + (System.Math.Round((float)iTotal / 25f, 4) * 100) + "%" + ")";
+			sPercentage = iTotal + "/" + 25 + " " + "(" + System.Math.Round(iTotal * 100f / 25f, 2) + "%" + ")";
 		}
 		
 		NextScene = SceneType._NOTHING;

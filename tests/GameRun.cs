@@ -20,12 +20,11 @@ sealed class GameRun : IDisposable
 		Directory.SetCurrentDirectory(sRoot);
 		Directory.CreateDirectory(sDataPath);
 		Application.persistentDataPath = sDataPath;
-		Start();
-		if (bToMenu)
-			Run("wait 200", "click 240 400", "wait 2600");
+		Start(bToMenu);
 	}
 
-	public void Start()
+	// A new start of the player, on the saved data the last one left.
+	public void Start(bool bToMenu = true)
 	{
 		OT.sprites.Clear();
 		Input.keysHeld.Clear();
@@ -34,6 +33,8 @@ sealed class GameRun : IDisposable
 		AudioSource.started.Clear();
 		ConfirmQuit.bConfirming = false;
 		player = new UnityPlayer(output);
+		if (bToMenu)
+			Run("wait 200", "click 240 400", "wait 2600");
 	}
 
 	public string SavedXml { get { return File.ReadAllText(Path.Combine(sDataPath, GamePacket.COMPANY_NAME, GamePacket.PRODUCT_NAME, "saved.xml")); } }

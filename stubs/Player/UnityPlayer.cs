@@ -151,7 +151,8 @@ public class UnityPlayer
 	}
 
 	// Prints the labels drawn in the last frame, the visible sprites from back to front, and the
-	// URLs opened and sounds started since the last look. Places are screen pixels from the top left.
+	// URLs opened and sounds started since the last look, with their volume now. Places are screen
+	// pixels from the top left.
 	void Look()
 	{
 		foreach (GUILabel label in GUI.labels)
@@ -163,8 +164,8 @@ public class UnityPlayer
 			output.WriteLine("sprite " + sprite.image.name + " at " + (int)Math.Round(sprite.position.x + Screen.width / 2f) + "," + (int)Math.Round(Screen.height / 2f - sprite.position.y));
 		foreach (string sURL in Application.openedURLs)
 			output.WriteLine("url " + sURL);
-		foreach (string sSound in AudioSource.started)
-			output.WriteLine("sound " + sSound);
+		foreach (AudioSource source in AudioSource.started)
+			output.WriteLine("sound " + source.clip.name + " volume " + source.volume.ToString(CultureInfo.InvariantCulture));
 		Application.openedURLs.Clear();
 		AudioSource.started.Clear();
 	}

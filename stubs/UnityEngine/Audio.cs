@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): audio. Nothing is heard; a started sound is
-// recorded with its volume, for the player's look command.
+// Stand-in for the Unity engine (UnityEngine): audio. Nothing is heard; a source that starts a
+// clip is recorded for the player's look command.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,7 +14,7 @@ namespace UnityEngine
 
 	public class AudioSource : Component
 	{
-		public static readonly List<string> started = new List<string>();
+		public static readonly List<AudioSource> started = new List<AudioSource>();
 
 		public AudioClip clip;
 		public float volume = 1;
@@ -23,7 +23,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip != null)
-				started.Add(clip.name + " " + volume);
+				started.Add(this);
 		}
 	}
 
