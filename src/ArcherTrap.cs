@@ -308,11 +308,12 @@ class ArcherTrap
     }
     public void Draw()
     {
-        GameSprite.Draw(ref gsWindow);
-        GameSprite.Draw(ref gsBackArm);
-        GameSprite.Draw(ref gsBody);
-        GameSprite.Draw(ref gsFrontArm);
-        GameSprite.Draw(ref gsArrow);
+        GameSprite.Draw(ref gsWindow, false);
+        GameSprite.Draw(ref gsBackArm, false);
+        GameSprite.Draw(ref gsBody, false);
+        GameSprite.Draw(ref gsFrontArm, false);
+        if (gsArrow.bVisible)
+            GameSprite.Draw(ref gsArrow, false);
     }
     public void CleanUp()
     {
@@ -428,7 +429,7 @@ class Arrow
     }
     public void Draw()
     {
-        GameSprite.Draw(ref gsArrow);
+        GameSprite.Draw(ref gsArrow, false);
     }
     public void CleanUp()
     {

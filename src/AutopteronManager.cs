@@ -204,8 +204,8 @@ class Autopteron
     }
     public void Draw()
     {
-        GameSprite.Draw(ref gsBody);
-        GameSprite.Draw(ref gsProp);
+        GameSprite.Draw(ref gsBody, false);
+        GameSprite.Draw(ref gsProp, false);
     }
     public void CleanUp()
     {

@@ -170,7 +170,7 @@ class CollapsibleGrip
     public void Snap()
     {
 
-        // Only a NORMAL grip snaps, so repeated calls while falling or finished play the sound
+        // Only an IDLE grip snaps, so repeated calls while falling or finished play the sound
         // once and never restart the fall.
         if (state == CollapsibleGripState.IDLE)
         {

@@ -92,7 +92,7 @@ internal class GameAlertManager
 		for(int i = 0; i < alert.Count; i++)
 		{
 			alert[i].Update();
-			if(alert[i].fAlpha < 0.01f)
+			if(alert[i].gsImage.clr.fA < 0.01f)
 			{
 				alert[i].CleanUp();
 				alert.Remove(alert[i]);

@@ -20,11 +20,20 @@ class GripManager
     }
 
     /// <summary>
-    /// Grips update before the nearest grip is chosen, so the index points into the list before
-    /// inactive grips are removed below.
+    /// Inactive grips are removed before the nearest grip is chosen, so the index points into the
+    /// list as it stands until the next update.
     /// </summary>
     public void Update(ref LevelPacket levelPacket)
     {
+
+        for (int i = 0; i < grip.Count; i++)
+            if (grip[i].state == GripState.INACTIVE)
+            {
+                grip[i].CleanUp();
+                // Removing while counting up skips the grip that slides into slot i, so it is
+                // picked up on a later frame.
+                grip.Remove(grip[i]);
+            }
 
         float fClosestGrip = float.MaxValue;                             // checking which grip is closest
 
@@ -40,16 +49,6 @@ class GripManager
             }
 
         }
-
-        for (int i = 0; i < grip.Count; i++)
-            if (grip[i].state == GripState.INACTIVE)
-            {
-                grip[i].CleanUp();
-                // Removing while counting up skips the grip that slides into slot i, so it is
-                // picked up on a later frame.
-                grip.Remove(grip[i]);
-            }
-        
 
     }
 

@@ -655,6 +655,7 @@ class Level : GameScene
         levelPacket.autopterons.CleanUp();
         levelPacket.birds.CleanUp();        
         levelPacket.grips.CleanUp();
+        levelPacket.knives.CleanUp();
         levelPacket.oil.CleanUp();
         levelPacket.player.CleanUp();
         levelPacket.tower.CleanUp();

@@ -578,7 +578,7 @@ internal class Player
         {
             // A release close to the anchor cancels the jump and returns to hanging, so a click
             // without a drag does not launch.
-            if (GameVector.Distance(ref GameInput.v2MousePosition, ref this.v2StartingPosition) > 64f)
+            if (GameVector.Distance(ref this.v2KlugeGameVector, ref this.v2StartingPosition) > 64f)
             {
                 // Launch speed is 30% of the pullback vector. A full 60-pixel pull gives a speed
                 // of 18 toward and beyond the anchor.

@@ -68,9 +68,9 @@ class Tower
             sInfinite[i++] = "infinite_03";
             sInfinite[i++] = "infinite_04";
             sInfinite[i++] = "infinite_05";
-
-            iCurrentInfiniteMax = 7;
         }
+
+        iCurrentInfiniteMax = 7;
 	}
 
 	public void Update(ref LevelPacket levelPacket)
@@ -170,8 +170,8 @@ class Tower
 		
 		if(bDrawTop)
 		{
-			GameSprite.Draw(ref gsTowerTop);
-			GameSprite.Draw(ref gsPrincess);
+			GameSprite.Draw(ref gsTowerTop, false);
+			GameSprite.Draw(ref gsPrincess, false);
 		}
 	}
 	
@@ -446,7 +446,7 @@ class Room
 	{
 		for(int y = 0; y < iHeight; y++)
 			for(int x = 0; x < iWidth; x++)
-				if(tile[x,y].bVisible)	GameSprite.Draw(ref tile[x,y]);
+				if(tile[x,y].bVisible)	GameSprite.Draw(ref tile[x,y], false);
 	}
 	
 	public void CleanUp()
@@ -515,7 +515,7 @@ class TreasureManager
 		{
 			
 			// In a ghost run, a skull becomes a scepter when the player is below the ghost (larger
-			// Y) and a crown otherwise. In training it is turned into a random gem below.
+			// Y) and a crown otherwise. In the endless climb it is turned into a random gem below.
 			if(levelPacket.type == TowerType.GHOST_RUN)
 			{
 				if(levelPacket.player.v2Position.fY > levelPacket.ghost.v2Position.fY)
@@ -523,7 +523,7 @@ class TreasureManager
 				else
 					type = TreasureType.CROWN;				
 			}
-			if(levelPacket.type == TowerType.TRAINING)
+			if(levelPacket.type == TowerType.INFINITE)
 				type = TreasureType._NOTHING;
 		}
 		

@@ -328,6 +328,7 @@ class TrainingTowers : GameScene
 	public override void CleanUp()
 	{
 		GameSprite.CleanUp(ref gsBackground);
+		gbmOptions.CleanUp();
 
 		for (int i = 0; i < MAX_TOWERS; i++)
 		{

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +47,28 @@ sealed class GameRun : IDisposable
 		foreach (string sLine in sLines)
 			player.Run(sLine);
 		return output.ToString();
+	}
+
+	// Starts a training tower or a run as the menu does, and closes its tutorial pop-up.
+	public void StartLevel(string sFile)
+	{
+		GameSceneManager.Scene[0].sNextFile = sFile;
+		GameSceneManager.Scene[0].State = SceneState.FADING_OUT;
+		GameSceneManager.Scene[0].NextScene = SceneType.LEVEL;
+		Run("wait 3500", "click 345 450", "wait 300");
+	}
+
+	// Aims from the hanging player so that the leap tops out fUp above it and fX across, then
+	// presses Space at the top to catch the grip there, and looks once the camera has caught up.
+	public string Jump(float fX, float fUp, bool bCatch = true)
+	{
+		Match player = Regex.Match(Run("look"), "sprite player-\\d+ at (-?\\d+),(-?\\d+)");
+		int iX = int.Parse(player.Groups[1].Value), iY = int.Parse(player.Groups[2].Value);
+		// Launch speed is 0.06 of the pull; gravity adds 0.15 a step, and a frame runs two steps.
+		double dUpSpeed = Math.Sqrt(2 * Player.GRAVITY * fUp);
+		double dSteps = dUpSpeed / Player.GRAVITY;
+		Run("down " + iX + " " + iY, "move " + (int)(iX - fX / dSteps / 0.06) + " " + (int)(iY + dUpSpeed / 0.06), "up", "wait " + (int)(dSteps / 2 * 33 - 150));
+		return Run(bCatch ? "key Space" : "wait 1", "wait 1200", "look");
 	}
 
 	public void Dispose()

@@ -150,9 +150,9 @@ public class UnityPlayer
 			output.WriteLine("quit");
 	}
 
-	// Prints the labels drawn in the last frame, the visible sprites from back to front, and the
-	// URLs opened and sounds started since the last look, with their volume now. Places are screen
-	// pixels from the top left.
+	// Prints the labels drawn in the last frame, the visible sprites from back to front (with their
+	// alpha where they are see-through), and the URLs opened and sounds started since the last look,
+	// with their volume now. Places are screen pixels from the top left.
 	void Look()
 	{
 		foreach (GUILabel label in GUI.labels)
@@ -161,11 +161,14 @@ public class UnityPlayer
 		List<OTSprite> sprites = OT.sprites.FindAll(s => s && s.visible && s.image != null);
 		sprites.Sort((a, b) => b.depth.CompareTo(a.depth));
 		foreach (OTSprite sprite in sprites)
-			output.WriteLine("sprite " + sprite.image.name + " at " + (int)Math.Round(sprite.position.x + Screen.width / 2f) + "," + (int)Math.Round(Screen.height / 2f - sprite.position.y));
+		{
+			int iAlpha = (int)Math.Round(sprite.renderer.material.color.a * 255);
+			output.WriteLine("sprite " + sprite.image.name + " at " + (int)Math.Round(sprite.position.x + Screen.width / 2f) + "," + (int)Math.Round(Screen.height / 2f - sprite.position.y) + (iAlpha < 255 ? " alpha " + iAlpha : ""));
+		}
 		foreach (string sURL in Application.openedURLs)
 			output.WriteLine("url " + sURL);
-		foreach (AudioSource source in AudioSource.started)
-			output.WriteLine("sound " + source.clip.name + " volume " + source.volume.ToString(CultureInfo.InvariantCulture));
+		foreach (KeyValuePair<string, AudioSource> sound in AudioSource.started)
+			output.WriteLine("sound " + sound.Key + " volume " + sound.Value.volume.ToString(CultureInfo.InvariantCulture));
 		Application.openedURLs.Clear();
 		AudioSource.started.Clear();
 	}

@@ -14,7 +14,7 @@ namespace UnityEngine
 
 	public class AudioSource : Component
 	{
-		public static readonly List<AudioSource> started = new List<AudioSource>();
+		public static readonly List<KeyValuePair<string, AudioSource>> started = new List<KeyValuePair<string, AudioSource>>();
 
 		public AudioClip clip;
 		public float volume = 1;
@@ -23,7 +23,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip != null)
-				started.Add(this);
+				started.Add(new KeyValuePair<string, AudioSource>(clip.name, this));
 		}
 	}
 
