@@ -33,6 +33,7 @@ sealed class GameRun : IDisposable
 		Application.openedURLs.Clear();
 		AudioSource.started.Clear();
 		ConfirmQuit.bConfirming = false;
+		PopUp.bShowedThisMessage = new bool[12];
 		player = new UnityPlayer(output);
 		if (bToMenu)
 			Run("wait 200", "click 240 400", "wait 2600");
@@ -60,7 +61,7 @@ sealed class GameRun : IDisposable
 
 	// Aims from the hanging player so that the leap tops out fUp above it and fX across, then
 	// presses Space at the top to catch the grip there, and looks once the camera has caught up.
-	public string Jump(float fX, float fUp, bool bCatch = true)
+	public string Jump(float fX, float fUp, bool bCatch = true, int iSettle = 1200)
 	{
 		Match player = Regex.Match(Run("look"), "sprite player-\\d+ at (-?\\d+),(-?\\d+)");
 		int iX = int.Parse(player.Groups[1].Value), iY = int.Parse(player.Groups[2].Value);
@@ -68,7 +69,27 @@ sealed class GameRun : IDisposable
 		double dUpSpeed = Math.Sqrt(2 * Player.GRAVITY * fUp);
 		double dSteps = dUpSpeed / Player.GRAVITY;
 		Run("down " + iX + " " + iY, "move " + (int)(iX - fX / dSteps / 0.06) + " " + (int)(iY + dUpSpeed / 0.06), "up", "wait " + (int)(dSteps / 2 * 33 - 150));
-		return Run(bCatch ? "key Space" : "wait 1", "wait 1200", "look");
+		return Run(bCatch ? "key Space" : "wait 1", "wait " + iSettle, "look");
+	}
+
+	// The parts of a level, as Level puts them together, for the rules tested on their own.
+	public static LevelPacket NewLevelPacket()
+	{
+		LevelPacket levelPacket = new LevelPacket();
+		levelPacket.grBuild = new GhostRun { info = new System.Collections.Generic.List<GhostPlayerInfo>(), sTower = new System.Collections.Generic.List<string>() };
+		levelPacket.player = new Player(false, 0, 0);
+		levelPacket.treasures = new TreasureManager();
+		levelPacket.grips = new GripManager();
+		levelPacket.birds = new BirdManager();
+		levelPacket.whip = new Whip();
+		levelPacket.oil = new OilGuardManager();
+		levelPacket.knives = new KnifeTrapManager();
+		levelPacket.autopterons = new AutopteronManager();
+		levelPacket.archers = new ArcherTrapManager();
+		levelPacket.collapsibles = new CollapsibleGripManager();
+		levelPacket.alerts = new GameAlertManager();
+		levelPacket.tower = new Tower(ref levelPacket);
+		return levelPacket;
 	}
 
 	public void Dispose()
