@@ -121,7 +121,7 @@ class GameTextBox
             keyboard = new TouchScreenKeyboard(string.Empty, TouchScreenKeyboardType.Default, true, false, false, false, string.Empty);
             keyboard.active = false;
             // Opens the on-screen keyboard prefilled with the current text.
-            TouchScreenKeyboard.Open(sText, TouchScreenKeyboardType.Default);
+            keyboard = TouchScreenKeyboard.Open(sText, TouchScreenKeyboardType.Default);
         }
         private void UpdateInput()
         {

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -12,6 +15,25 @@ sealed class GameRun : IDisposable
 	public readonly string sDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
 	public UnityPlayer player;
+
+	// The game's score URLs go through this proxy, where a test runs the score service stand-in.
+	public static readonly int iScorePort;
+
+	static GameRun()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		iScorePort = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + iScorePort);
+	}
+
+	// Asks the score service as the game does.
+	public static string Ask(string sQuery)
+	{
+		using (HttpClient client = new HttpClient())
+			return client.GetStringAsync("http://scores.example/ttt_service.aspx?" + sQuery).Result;
+	}
 
 	public GameRun(bool bToMenu = true)
 	{

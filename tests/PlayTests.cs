@@ -44,6 +44,7 @@ public class PlayTests
 			Assert.Contains("text \"Grips\"", s);
 			Assert.Contains("text \"Oil\"", s);
 			Assert.Contains("text \"Press on yourself, drag back to aim, then let\"", game.Run("click 105 330", "wait 3500", "look"));
+			Assert.Empty(OT.sprites.FindAll(sprite => sprite && sprite.image != null && sprite.image.name.StartsWith("btn_grips")));
 			game.Run("click 345 450", "wait 300");
 			game.Jump(0, 1024);
 			game.Jump(0, 1024);
@@ -52,6 +53,7 @@ public class PlayTests
 			Assert.Contains("sprite tower_top at", s);
 			s = game.Run("wait 9000", "look");
 			Assert.Contains("text \"Next\" at 360,570", s);
+			Assert.Contains("sprite btn_style-1 at 240,580 alpha 128", s);
 			Assert.Contains("text \"Thief of Hearts\"", s);
 			Assert.Contains("sprite skull at", s);
 			Assert.Contains("<bTowers><boolean>true</boolean>", game.SavedXml);
