@@ -33,7 +33,6 @@ public class ScoreTests
 			Assert.Contains("text \"P1\" at 105,330", s);
 			Assert.Contains("sprite btn_style-1 at 315,585 alpha 128", s);
 			Assert.Contains("text \"P8\" at 105,285", game.Run("click 165 585", "wait 2000", "look"));
-			service.StopAsync().Wait();
 		}
 	}
 
@@ -50,7 +49,6 @@ public class ScoreTests
 			Assert.Contains("1,Ann B,400,1,", GameRun.Ask("action=list_1_2&low=0&high=7"));
 			Assert.StartsWith("2,base,", GameRun.Ask("action=retrieve_run_1_0&name=Ann%20B&score=400"));
 			Assert.Contains("<boolean>false</boolean><boolean>false</boolean><boolean>true</boolean>", game.SavedXml);
-			service.StopAsync().Wait();
 		}
 	}
 
@@ -69,7 +67,6 @@ public class ScoreTests
 				game.Run("wait 300", "click 350 461", "wait 1500");
 				Assert.Equal(LevelStats.sRun, GameRun.Ask("action=retrieve_run_1_0&name=Your%20name&score=" + iLength));
 			}
-			service.StopAsync().Wait();
 		}
 	}
 
@@ -87,7 +84,6 @@ public class ScoreTests
 			Assert.Matches("sprite player-\\d+ at \\d+,\\d+ alpha 128", s);
 			Assert.Contains("text \"Ghost Race Winner\"", game.Jump(0, 256));
 			Assert.Contains("<boolean>false</boolean><boolean>false</boolean><boolean>true</boolean><boolean>false</boolean><boolean>false</boolean><boolean>false</boolean></bAchievement>", game.SavedXml);
-			service.StopAsync().Wait();
 		}
 	}
 
