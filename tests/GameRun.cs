@@ -87,10 +87,13 @@ sealed class GameRun : IDisposable
 	{
 		Match player = Regex.Match(Run("look"), "sprite player-\\d+ at (-?\\d+),(-?\\d+)");
 		int iX = int.Parse(player.Groups[1].Value), iY = int.Parse(player.Groups[2].Value);
-		// Launch speed is 0.06 of the pull; gravity adds 0.15 a step, and a frame runs two steps.
+		// Launch speed is 0.06 of the pull; gravity adds 0.15 a step, and a frame runs two steps,
+		// so the wait counts frames ("wait 1" runs one) whatever the machine's speed.
 		double dUpSpeed = Math.Sqrt(2 * Player.GRAVITY * fUp);
 		double dSteps = dUpSpeed / Player.GRAVITY;
-		Run("down " + iX + " " + iY, "move " + (int)(iX - fX / dSteps / 0.06) + " " + (int)(iY + dUpSpeed / 0.06), "up", "wait " + (int)(dSteps / 2 * 33 - 150));
+		Run("down " + iX + " " + iY, "move " + (int)(iX - fX / dSteps / 0.06) + " " + (int)(iY + dUpSpeed / 0.06), "up");
+		for (int i = 0; i < dSteps / 2 - 4; i++)
+			Run("wait 1");
 		return Run(bCatch ? "key Space" : "wait 1", "wait " + iSettle, "look");
 	}
 
