@@ -81,9 +81,11 @@ public class UnityPlayer
 			bQuit = true;
 	}
 
-	void MoveMouse(string[] sArgs)
+	// "X Y" in screen pixels from the top left; Unity's mouse origin is the bottom left.
+	void MoveMouse(string sPlace)
 	{
-		Input.mousePosition = new Vector3(float.Parse(sArgs[1], CultureInfo.InvariantCulture), Screen.height - float.Parse(sArgs[2], CultureInfo.InvariantCulture), 0);
+		string[] sXY = sPlace.Split(' ');
+		Input.mousePosition = new Vector3(float.Parse(sXY[0], CultureInfo.InvariantCulture), Screen.height - float.Parse(sXY[1], CultureInfo.InvariantCulture), 0);
 	}
 
 	public void Run(string sLine)
@@ -105,8 +107,7 @@ public class UnityPlayer
 				Frame();
 				break;
 			case "click":
-				sArgs = sLine.Trim().Split(' ');
-				MoveMouse(sArgs);
+				MoveMouse(sArgs[1]);
 				Input.mouseButtons[0] = true;
 				Frame();
 				Input.mouseButtons[0] = false;
@@ -114,8 +115,7 @@ public class UnityPlayer
 				break;
 			case "down":
 			case "move":
-				sArgs = sLine.Trim().Split(' ');
-				MoveMouse(sArgs);
+				MoveMouse(sArgs[1]);
 				Input.mouseButtons[0] |= sArgs[0] == "down";
 				Frame();
 				break;
