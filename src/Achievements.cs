@@ -431,9 +431,8 @@ class Achievements : GameScene
 
                 GameLocalization.GetString(GameString.ACHVDSC_UNTO_THE_LADDER, out sTemp);
                 // fBestHeight is in feet, and the fraction is turned into inches. For example,
-                // 12.5 shows as "12' 6\"". A fraction that rounds up to 12 shows as 12 inches
-                // rather than carrying over to the next foot.
-                sTemp += " " + sBest + ": " + string.Format("{0:n0}", (int)GameDataManager.Data.fBestHeight) + "' " + Math.Round((GameDataManager.Data.fBestHeight - (int)GameDataManager.Data.fBestHeight) * 12) + "\"";
+                // 12.5 shows as "12' 6\"". Inches are rounded down, so they stay 0 to 11.
+                sTemp += " " + sBest + ": " + string.Format("{0:n0}", (int)GameDataManager.Data.fBestHeight) + "' " + Math.Floor((GameDataManager.Data.fBestHeight - (int)GameDataManager.Data.fBestHeight) * 12) + "\"";
                 GameText.ChopString(ref text, ref iFntDescriptionID, ref sTemp, 256, out sDesc[2]);
                 break;
             case 2:

@@ -65,6 +65,8 @@ static class GameAchievement
             }
             sTextureName += "-sm-1";
 
+            if (bLoaded)
+                GameSprite.CleanUp(ref gsAchievement);
             gsAchievement = new GameSprite(sTextureName, 1);
             gsAchievement.v2Position = new GameVector(GameScreen.Right - 100, GameScreen.Bottom - 60);
             // A centered origin makes scaling and rotation pivot on the icon's middle.

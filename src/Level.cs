@@ -635,7 +635,7 @@ class Level : GameScene
         // scene.
         text.Draw(string.Format("{0:n0}", fScore), iFntTondu30ID, v2ScorePosition, GameTextAlignment.LEFT, fBaseDepth, 0.03f, new GameColor(255, 255, 255, 255 - (int)GameSceneFader.sprBlack.clr.fA), bTop);
         // The fraction of a height unit is shown as twelfths. Example: 12.5 shows as 12' 6".
-        text.Draw(string.Format("{0:n0}", (int)LevelStats.fHeight) + "' " + Math.Round((LevelStats.fHeight - (int)LevelStats.fHeight) * 12) + "\"", iFntTondu20ID, new GameVector(v2ScorePosition.fX, v2ScorePosition.fY + 40), GameTextAlignment.LEFT, fBaseDepth, 0.03f, new GameColor(255, 255, 255, 255 - (int)GameSceneFader.sprBlack.clr.fA), bTop);
+        text.Draw(string.Format("{0:n0}", (int)LevelStats.fHeight) + "' " + Math.Floor((LevelStats.fHeight - (int)LevelStats.fHeight) * 12) + "\"", iFntTondu20ID, new GameVector(v2ScorePosition.fX, v2ScorePosition.fY + 40), GameTextAlignment.LEFT, fBaseDepth, 0.03f, new GameColor(255, 255, 255, 255 - (int)GameSceneFader.sprBlack.clr.fA), bTop);
 
         GameSprite.EndDraw();
 

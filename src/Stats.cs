@@ -569,7 +569,7 @@ class Stats : GameScene
         text.Draw(string.Format("{0:n0}", fTempScore), iFntTondu30ID, v2ScorePosition, GameTextAlignment.CENTER, fBaseDepth, 0.01f,  new GameColor(0, 0, 0, (int)fScoreAlphas), bTop, 5);
         // Height is shown as whole feet plus inches taken from the fractional part. For example,
         // 12.5 is shown as 12' 6".
-        text.Draw(string.Format("{0:n0}", (int)fTempHeight) + "' " + System.Math.Round((LevelStats.fHeight - (int)LevelStats.fHeight) * 12) + "\"", iFntTondu30ID, v2HeightPosition, GameTextAlignment.CENTER, fBaseDepth, 0.01f, new GameColor(0, 0, 0, (int)fScoreAlphas), bTop, 5);
+        text.Draw(string.Format("{0:n0}", (int)fTempHeight) + "' " + System.Math.Floor((LevelStats.fHeight - (int)LevelStats.fHeight) * 12) + "\"", iFntTondu30ID, v2HeightPosition, GameTextAlignment.CENTER, fBaseDepth, 0.01f, new GameColor(0, 0, 0, (int)fScoreAlphas), bTop, 5);
         GameSprite.EndDraw();
 
         gbmOptions.PostDraw(bTop, fBaseDepth);

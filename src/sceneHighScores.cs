@@ -26,6 +26,7 @@ class HighScores : GameScene
     string sTitle;
     string[] sNumber;
     string[] sName;
+    string[] sFullName;
     string[] sScore;
     string sMessage;
 
@@ -88,6 +89,7 @@ class HighScores : GameScene
             GameLocalization.GetString(GameString.HIGH_SCORES_TITLE, out sTitle);
 
             sName = new string[MAX_ENTRIES];
+            sFullName = new string[MAX_ENTRIES];
             sNumber = new string[MAX_ENTRIES];
             sScore = new string[MAX_ENTRIES];
             for (int i = 0; i < MAX_ENTRIES; i++)
@@ -180,6 +182,7 @@ class HighScores : GameScene
                         break;
                 }
                 sName[i] = sNum;
+                sFullName[i] = sNum;
                 int iCount = 0;
                 // Names are shortened one step at a time until they fit the width left before the
                 // download button; the amount cut grows each pass (1, then 2, then 3 characters),
@@ -264,7 +267,7 @@ class HighScores : GameScene
                 // The chosen row's score becomes the target before the run is fetched, so it is
                 // set even if the download later fails.
                 LevelStats.fScoreToBeat = (float)System.Convert.ToDouble(sScore[i].Replace(",", ""));
-                webRun = new GameWeb("http://scores.example/ttt_service.aspx?action=retrieve_run_1_0&name=" + sName[i] + "&score=" + sScore[i].Replace(",", ""));
+                webRun = new GameWeb("http://scores.example/ttt_service.aspx?action=retrieve_run_1_0&name=" + System.Uri.EscapeDataString(sFullName[i]) + "&score=" + sScore[i].Replace(",", ""));
             }
         }
         if (gbmDownload.Clicked(iBtnPrevID))

@@ -9,6 +9,12 @@ public class PlayTests
 	{
 		using (GameRun game = new GameRun())
 		{
+			// One more garnet is Spoils to Spare, and one more kind of death is Fortune's Fool.
+			GameDataManager.Data.iTreasure[1] = 99;
+			for (int i = 1; i < 6; i++)
+				GameDataManager.Data.bDemise[i] = true;
+			GameDataManager.Save();
+			game.Start();
 			string s = game.Run("click 240 420", "wait 800", "click 105 415", "wait 3500", "look");
 			Assert.Contains("text \"0\" at 30,20", s);
 			Assert.Contains("text \"0' 0\"\" at 30,60", s);
@@ -19,16 +25,22 @@ public class PlayTests
 			Assert.DoesNotContain("sprite tower_base at 240,272", s);
 			Assert.DoesNotContain("garnet", s);
 			Assert.Matches("text \"1[0-9]' [0-9]+\"\" at 30,60", s);
+			// The height is the camera's climb, 18 units a foot: at 13.97 feet the HUD shows 13' 11".
+			GameCamera.v2Offset.fY += (LevelStats.fHeight - 13.97f) * 18;
+			Assert.Contains("text \"13' 11\"\" at 30,60", game.Run("wait 100", "look"));
 			s = game.Jump(100, 100, false);
 			Assert.Contains("text \"Touch yourself and drag back to aim.", game.Run("wait 2000", "look"));
 			s = game.Run("click 345 450", "wait 300", "look");
 			Assert.Contains("text \"Stats\"", s);
 			Assert.Contains("text \"400\" at 121,485", s);
+			Assert.Contains("text \"Fortune's Fool\"", s);
+			LevelStats.fHeight = 13.97f;
+			Assert.Contains("text \"13' 11\"\" at 309,485", game.Run("wait 1000", "look"));
 			s = game.Run("click 380 580", "wait 3500", "look");
 			Assert.Contains("text \"0\" at 30,20", s);
 			Assert.Contains("sprite player-2 at 240,400", s);
-			game.Run("key Escape", "wait 500", "click 240 532", "wait 3000");
-			Assert.Contains("<iTreasure><int>0</int><int>1</int>", game.SavedXml);
+			Assert.DoesNotContain("sprite achievement_", game.Run("key Escape", "wait 500", "click 240 532", "wait 3000", "look"));
+			Assert.Contains("<iTreasure><int>0</int><int>100</int>", game.SavedXml);
 			Assert.Contains("<bDemise><boolean>true</boolean>", game.SavedXml);
 			Assert.Contains("<fBestScore>400</fBestScore>", game.SavedXml);
 			Assert.DoesNotContain("<fBestHeight>0</fBestHeight>", game.SavedXml);

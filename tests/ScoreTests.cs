@@ -76,11 +76,10 @@ public class ScoreTests
 		using (GameRun game = new GameRun())
 		using (WebApplication service = ScoreService.Start(GameRun.iScorePort))
 		{
-			Post("Ghost", 0, true);
-			Post("ABCDEFGHIJKLMNOPQRSTUVWXYZ", 10, true);
-			game.Run("click 240 420", "wait 800", "click 105 500", "wait 2500");
-			Assert.Contains("text \"ABCDEFGHIJKLMNOPQRST...\" at 105,285", game.Run("click 400 295", "wait 1500", "look"));
-			string s = game.Run("click 400 340", "wait 3500", "look");
+			// A name too long for its cell, with a "+" that the game escapes when it posts.
+			Post("ABCDEFGHIJKLMNOPQRS%2BUVWXYZ", 10, true);
+			Assert.Contains("text \"ABCDEFGHIJKLMNOPQRS+...\" at 105,285", game.Run("click 240 420", "wait 800", "click 105 500", "wait 2500", "look"));
+			string s = game.Run("click 400 295", "wait 3500", "look");
 			Assert.Matches("sprite player-\\d+ at \\d+,\\d+ alpha 128", s);
 			Assert.Contains("text \"Ghost Race Winner\"", game.Jump(0, 256));
 			Assert.Contains("<boolean>false</boolean><boolean>false</boolean><boolean>true</boolean><boolean>false</boolean><boolean>false</boolean><boolean>false</boolean></bAchievement>", game.SavedXml);

@@ -69,7 +69,7 @@ public class ScreenTests
 		using (GameRun game = new GameRun())
 		{
 			GameDataManager.Data.bAchievement[0] = true;
-			GameDataManager.Data.fBestHeight = 12.5f;
+			GameDataManager.Data.fBestHeight = 13.97f;
 			GameDataManager.Data.fBestScore = 12345.6f;
 			GameDataManager.Data.iKnivesBlocked = 42;
 			GameDataManager.Save();
@@ -78,7 +78,7 @@ public class ScreenTests
 			Assert.Contains("sprite achievement_01 at 240,400", game.Run("click 105 290", "wait 800", "look"));
 			Assert.DoesNotContain("sprite achievement_01 at", game.Run("key Escape", "wait 500", "look"));
 			Assert.DoesNotContain("sprite achievement_02 at", game.Run("click 105 420", "wait 800", "look"));
-			Assert.Contains("text \"12' 6\"\"", game.Run("click 315 647", "wait 800", "look"));
+			Assert.Contains("text \"13' 11\"\"", game.Run("click 315 647", "wait 800", "look"));
 			Assert.Contains("(42/100)", game.Run("click 315 647", "wait 800", "look"));
 			Assert.Contains("12,346", game.Run("click 315 647", "wait 800", "look"));
 		}
