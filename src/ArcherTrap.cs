@@ -107,6 +107,7 @@ class ArcherTrap
     public ArcherState state;
 
     private double dFiringTimer;
+    private float fAngle;
 
     int iSndHitID;
     int iSndDischargeID;
@@ -159,7 +160,6 @@ class ArcherTrap
         GameSprite.Update(ref gsFrontArm);
         GameSprite.Update(ref gsArrow);
 
-        float fAngle = 0;
         // This is the bearing to the climber in degrees, rounded to two decimals, in the range
         // -180 to 180. It is used only for the firing-cone test.
         float fAngleToPlayer = (float)Math.Round(Math.Atan2(levelPacket.player.v2Position.fY - gsFrontArm.v2Position.fY, levelPacket.player.v2Position.fX - gsFrontArm.v2Position.fX) * 180.0 / Math.PI, 2); 
@@ -347,13 +347,13 @@ class Arrow
         gsArrow.fDepth = 0.035f;
         if (bFlipped == false)
         {
-            // The speed is 15 per frame along the angle. A flipped arrow reverses only its
-            // horizontal part, matching the mirrored aim.
+            // The speed is 15 per frame along the angle. A flipped arrow reverses both parts, as
+            // the mirrored aim places the nocked arrow on the far side of the arm.
             v2Velocity = new GameVector((float)Math.Cos(fAngle) * SPEED, (float)Math.Sin(fAngle) * SPEED);
         }
         else
         {
-            v2Velocity = new GameVector((float)Math.Cos(fAngle) * -SPEED, (float)Math.Sin(fAngle) * SPEED);
+            v2Velocity = new GameVector((float)Math.Cos(fAngle) * -SPEED, (float)Math.Sin(fAngle) * -SPEED);
         }
         state = ArrowState.FLYING;
 

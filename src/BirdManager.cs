@@ -169,7 +169,7 @@ class Bird
                     {
                         GameAudio.PlaySFX(iSndCollide);
                         state = BirdState.SPIRALING;
-                        if (levelPacket.player.state != PlayerState.SWORDING)
+                        if (levelPacket.player.state != PlayerState.SWORDING && levelPacket.player.state != PlayerState.DYING)
                         {
                             levelPacket.player.state = PlayerState.DYING;
                             if (levelPacket.player.v2Velocity.fY < -5)

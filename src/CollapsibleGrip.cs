@@ -124,8 +124,8 @@ class CollapsibleGrip
     }
 
     /// <summary>
-    /// The first call draws every sprite once so each starts in a drawn state; after that the base
-    /// and debris are drawn again on this call.
+    /// The first call draws every sprite once so each starts in a drawn state; after that the sprites
+    /// Update left visible are drawn: the whole grip, or the base and debris once it has snapped.
     /// </summary>
     public void Draw()
     {
@@ -141,6 +141,9 @@ class CollapsibleGrip
 
         }
 
+        if (gsWhole.bVisible)
+            GameSprite.Draw(ref gsWhole, false, 1.0f);
+
         // The base is nudged only for drawing and its X is restored, so the stored position and
         // update logic never see the offset.
         float fStoreX = gsBase.v2Position.fX;                                                               // store the X
@@ -151,10 +154,12 @@ class CollapsibleGrip
         else
             gsBase.v2Position.fX -= 5;
 
-        GameSprite.Draw(ref gsBase, false, 1.0f);                                                           // draw the base
+        if (gsBase.bVisible)
+            GameSprite.Draw(ref gsBase, false, 1.0f);                                                           // draw the base
         gsBase.v2Position.fX = fStoreX;                                                                     // replace
 
-        GameSprite.Draw(ref gsDebris, false, 1.0f);
+        if (gsDebris.bVisible)
+            GameSprite.Draw(ref gsDebris, false, 1.0f);
 
     }
 

@@ -20,8 +20,9 @@ class CollapsibleGripManager
         {
             if (grip[i].state == CollapsibleGripState.FINISHED)
             {
-                // Finished grips are only removed from the list, not cleaned up here.
+                grip[i].CleanUp();
                 grip.Remove(grip[i]);
+                i--;
             }
         }
     }

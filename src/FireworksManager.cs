@@ -54,8 +54,8 @@ class FireworksManager
     public void CleanUp()
     {
 
-        // Only fireworks already revealed are cleaned up; ones never activated keep their sprites.
-        for (int i = 0; i < iActiveFireworks; i++)
+        // Every firework made its sprites in the constructor, revealed or not.
+        for (int i = 0; i < FIREWORK_COUNT; i++)
             fireworks[i].CleanUp();
 
     }

@@ -138,7 +138,7 @@ internal class GameAlertManager
 		// Tilt of π/8 (22.5°) against the direction of travel. Moving right gives -π/8, and zero
 		// or left gives +π/8.
 		gw.fRotation = (float)Math.PI * (1.0f / 8.0f) * (v2Velocity.fX > 0 ? -1 : 1);
-		// The manager removes an alert once this falls below 0.01.
+		// The manager removes an alert once its sprite's alpha falls below 0.01.
 		gw.fAlpha = 255.0f;
 		
 		alert.Add(gw);

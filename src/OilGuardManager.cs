@@ -43,6 +43,7 @@ class OilGuardManager
             {
                 guard[i].CleanUp();
                 guard.Remove(guard[i]);
+                i--;
             }
 
         // With no guards left the loop volume shrinks by a tenth each frame toward zero.

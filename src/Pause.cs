@@ -170,6 +170,7 @@ class Pause : GameScene
     public override void CleanUp()
     {
         GameSprite.CleanUp(ref gsOverlay);
+        gbmOptions.CleanUp();
 
         base.CleanUp();
     }

@@ -35,7 +35,7 @@ internal class Player
         gameSprite = new GameSprite("cape", 12);
         array[num] = gameSprite;
         this.gsCape[1].v2Position = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2));
-        GameSprite.SetOrigin(ref this.gsCape[1], this.gsCape[1].fWidth * 0.857142866f, 12f / this.gsCape[1].fHeight * 0.142857149f);
+        GameSprite.SetOrigin(ref this.gsCape[1], this.gsCape[1].fWidth * 0.857142866f, this.gsCape[1].fHeight * 0.142857149f);
         this.gsCape[1].fDepth = 0.051f;
         this.v2Velocity = new GameVector(0f);
         this.iSndJumpID = GameAudio.LoadSFX("jump");
@@ -165,9 +165,9 @@ internal class Player
                 {
                     this.gsImage.iFrame = 2;
                     GameSprite gameSprite2 = this.gsImage;
-                    gameSprite2.v2Position.fX = gameSprite2.v2Position.fX + (this.gsImage.v2Position.fX - this.v2Velocity.fX) * 0.5f;
+                    gameSprite2.v2Position.fX = gameSprite2.v2Position.fX + (this.v2Velocity.fX - this.gsImage.v2Position.fX) * 0.5f;
                     GameSprite gameSprite3 = this.gsImage;
-                    gameSprite3.v2Position.fY = gameSprite3.v2Position.fY + (this.gsImage.v2Position.fY - this.v2Velocity.fY) * 0.5f;
+                    gameSprite3.v2Position.fY = gameSprite3.v2Position.fY + (this.v2Velocity.fY - this.gsImage.v2Position.fY) * 0.5f;
                     this.gsImage = gameSprite3;
                     this.gsImage.v2Position.fX = gameSprite2.v2Position.fX;
                 }

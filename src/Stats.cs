@@ -61,7 +61,7 @@ class Stats : GameScene
             {
                 for (int j = 0; j < iTreasureWidth; j++)
                 {
-                    if (i * iTreasureWidth + j > iTreasureCount)
+                    if (i * iTreasureWidth + j >= iTreasureCount)
                     {
                         break;
                     }
@@ -175,6 +175,8 @@ class Stats : GameScene
         // 3x2 with one empty cell. Counts above 20 are capped at 5x5.
         if (iTreasureCount == 0)
         {
+            iTreasureWidth = 0;
+            iTreasureHeight = 0;
         }
         else if (iTreasureCount <= 1)
         {
@@ -586,7 +588,7 @@ class Stats : GameScene
         {
             for (int j = 0; j < iTreasureWidth; j++)
             {
-                if (i * iTreasureWidth + j > iTreasureCount)
+                if (i * iTreasureWidth + j >= iTreasureCount)
                 {
                     break;
                 }

@@ -84,6 +84,7 @@ class Tower
 			{
 				room[i].CleanUp();
 				room.Remove(room[i]);
+				i--;
 				
 				switch(levelPacket.type)
 				{
@@ -490,6 +491,7 @@ class TreasureManager
 			{
 				treasure[i].CleanUp();
 				treasure.Remove(treasure[i]);
+				i--;
 			}
 		}
 	}

@@ -40,7 +40,7 @@ class TreasureCollection : GameScene
 			gsBackground.v2Scale = new GameVector(0.97f, 0.97f);
 			gsBackground.clr.fA = 0x40;
 			
-			// On re-entry only the sprites already created (up to iNext) are placed back on the
+			// On re-entry only the sprites already created (below iNext) are placed back on the
 			// grid.
 			for (int i = 0; i < 5; i++)
 			{
@@ -49,7 +49,7 @@ class TreasureCollection : GameScene
 					int iIndex = i * 5 + j;
 					// Cells are 60 px wide and 59 px high around the screen centre; j - 2 and i -
 					// 2 put column and row 2 in the middle.
-					if (iIndex <= iNext)
+					if (iIndex < iNext)
 						gsTreasure[iIndex].v2Position = new GameVector(GameScreen.Width / 2f + 60 * (j - 2), GameScreen.Height / 2f + 59 * (i - 2) + 10);
 				}
 			}
@@ -150,6 +150,8 @@ class TreasureCollection : GameScene
 								
 								iNext++;
 								
+								// Ends the row loop too, so one treasure is created each tick.
+								i = 5;
 								break;
 							}
 						}
@@ -166,6 +168,7 @@ class TreasureCollection : GameScene
 							{
 								fTargetScale[iIndex] = 1;
 								iNextScaleUp++;
+								i = 5;
 								break;
 							}
 							

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -20,6 +21,8 @@ public class PlayTests
 			Assert.Contains("text \"0' 0\"\" at 30,60", s);
 			Assert.Contains("sprite player-2 at 240,400", s);
 			Assert.Contains("sprite garnet at 240,", s);
+			// The two halves of the cape hang from the same height on the shoulders.
+			Assert.Single(OT.sprites.FindAll(sprite => sprite && sprite.visible && sprite.image != null && sprite.image.name.StartsWith("cape-")).ConvertAll(sprite => sprite.pivotPoint.y).Distinct());
 			s = game.Jump(0, 256);
 			Assert.Contains("text \"400\" at 30,20", s);
 			Assert.DoesNotContain("sprite tower_base at 240,272", s);

@@ -124,17 +124,57 @@ public class RuleTests
 			Assert.Equal(PlayerState.DYING, levelPacket.player.state);
 			Assert.Equal(KilledHow.ARCHER, LevelStats.killedHow);
 
-			levelPacket.archers.arrow.Clear();
-			levelPacket.player.state = PlayerState.HANGING;
-			levelPacket.archers.AddArcher(new GameVector(-150, 0));
-			for (int i = 0; i < 3; i++)
+			// An archer on either side aims at a climber a little above its arm, and the arrow
+			// leaves rising toward him before it falls.
+			foreach (float fSide in new[] { 1f, -1f })
 			{
-				System.Threading.Thread.Sleep(20);
+				levelPacket.archers.CleanUp();
+				levelPacket.archers = new ArcherTrapManager();
+				levelPacket.player.state = PlayerState.HANGING;
+				levelPacket.player.v2Position = new GameVector(150 * fSide, -25);
+				levelPacket.archers.AddArcher(new GameVector(-150 * fSide, 0));
+				for (int i = 0; i < 3; i++)
+				{
+					System.Threading.Thread.Sleep(20);
+					levelPacket.archers.Update(ref levelPacket);
+					levelPacket.archers.Draw();
+				}
+				Assert.Equal(ArcherState.RELOADING, levelPacket.archers.archers[0].state);
+				OTSprite flying = Assert.Single(OT.sprites.FindAll(s => s && s.visible && s.image != null && s.image.name == "arrow"));
+				float fY = flying.position.y;
 				levelPacket.archers.Update(ref levelPacket);
 				levelPacket.archers.Draw();
+				Assert.True(flying.position.y > fY);
 			}
-			Assert.Equal(ArcherState.RELOADING, levelPacket.archers.archers[0].state);
-			Assert.Single(OT.sprites.FindAll(s => s && s.visible && s.image != null && s.image.name == "arrow"));
+		}
+	}
+
+	[Fact]
+	public void CollapsibleGripShowsWholeUntilItSnaps()
+	{
+		using (GameRun game = new GameRun(false))
+		{
+			LevelPacket levelPacket = GameRun.NewLevelPacket();
+			GameCamera.Initialize(new GameVector(240, 400));
+			levelPacket.collapsibles.AddCollapsibleGrip(new GameVector(240, 400), false, levelPacket.grips.AddGrip(GripType._NOTHING, new GameVector(240, 400)));
+			System.Func<string> visible = () => string.Join(",", OT.sprites.FindAll(s => s && s.visible && s.image != null && s.image.name.StartsWith("collapsible")).ConvertAll(s => s.image.name));
+			for (int i = 0; i < 3; i++)
+			{
+				levelPacket.collapsibles.Update(ref levelPacket);
+				levelPacket.collapsibles.Draw();
+			}
+			Assert.Equal("collapsible_whole", visible());
+			levelPacket.player.iGripID = 0;
+			levelPacket.player.state = PlayerState.ATTACHING;
+			levelPacket.collapsibles.Update(ref levelPacket);
+			levelPacket.player.state = PlayerState.JUMPING;
+			for (int i = 0; i < 2; i++)
+			{
+				levelPacket.collapsibles.Update(ref levelPacket);
+				levelPacket.collapsibles.Draw();
+			}
+			Assert.Equal("collapsible_base,collapsible_debris", visible());
+			Assert.Equal(GripState.INACTIVE, levelPacket.grips.grip[0].state);
 		}
 	}
 
