@@ -314,6 +314,7 @@ class Achievements : GameScene
     public override void CleanUp()
     {
         GameSprite.CleanUp(ref gsBoard);
+        gbmOptions.CleanUp();
 
         if (gbmX != null)
             gbmX.CleanUp();

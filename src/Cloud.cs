@@ -96,11 +96,11 @@ class Cloud
     {
         GameSprite.Update(ref gsCloud);
         gsCloud.clr.fA = 255;
-        // This is the horizontal wrap for the menu. A cloud past the scaled scroll is moved one
-        // screen width and hidden for this frame.
-        if (gsCloud.v2Position.fX - gsCloud.fWidth - GameScreen.Width > -fX * fCameraEffect)
+        // This is the horizontal wrap for the menu. A cloud the scaled scroll has carried off the
+        // left edge is moved the two screen widths the clouds spread over and hidden for this frame.
+        if (gsCloud.v2Position.fX + gsCloud.fWidth < fX * fCameraEffect)
         {
-            gsCloud.v2Position.fX += GameScreen.Width * 1;
+            gsCloud.v2Position.fX += GameScreen.Width * 2;
             gsCloud.clr.fA = 0;
         }
         gsCloud.clr.fR = gsCloud.clr.fG = gsCloud.clr.fB = 0;

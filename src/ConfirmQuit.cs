@@ -74,6 +74,7 @@ internal class ConfirmQuit : GameScene
             gsBackground.fDepth = 0.01f;
             gsBackground.v2Scale = new GameVector(0.97f, 0.97f);
             gsBackground.clr.fA = 64;
+            GameLocalization.GetString(GameString.BASIC_TITLE, out sTitle);
         }
 
         gbmOptions = new GameButtonManager("button_down", "button_up", "browse", "tondu", 20, ButtonLayout.VERTICAL, 0.01f);
@@ -208,6 +209,9 @@ internal class ConfirmQuit : GameScene
 
         if (gbmX != null)
             gbmX.CleanUp();
+
+        if (gbmOptions != null)
+            gbmOptions.CleanUp();
 
         base.CleanUp();
     }

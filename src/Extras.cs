@@ -366,13 +366,13 @@ class Extras : GameScene
         base.PostDraw(bTop);
     }
 
-    /// <summary>
-    /// The options manager is not released here.
-    /// </summary>
     public override void CleanUp()
     {
         // Clean up the background sprite
         GameSprite.CleanUp(ref gsBackground);
+
+        // Clean up the options
+        gbmOptions.CleanUp();
 
         // Clean up the x
         if (gbmX != null)

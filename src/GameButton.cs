@@ -167,6 +167,9 @@ internal class GameButton
 	{
 		if (sprite.bVisible)
 			GameSprite.Draw(ref sprite, true, 1.0f);
+		// The pad glyph shows only while the gamepad is in use.
+		if (sprite.bVisible && bHasGamePadButton && GameInput.bUsingGamepad)
+			GameSprite.Draw(ref gsGamePad, true, 1.0f);
 	}
 
 	public void PostDraw(float fBaseDepth)

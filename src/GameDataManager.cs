@@ -103,12 +103,17 @@ internal static class GameDataManager
 		
 		XmlSerializer xs = new XmlSerializer(typeof(GameData));
 		// Replaces Data entirely. Elements missing from the file come back as 0 or false, not as
-		// New's defaults. A malformed file throws out of Initialize.
-		Data = xs.Deserialize(sw.BaseStream) as GameData;
+		// New's defaults. A malformed file throws out of Initialize, after the file is closed.
+		try
+		{
+			Data = xs.Deserialize(sw.BaseStream) as GameData;
+		}
+		finally
+		{
+			fs.Close();
+		}
 		
-		fs.Close();
-		
-		Screen.SetResolution(Data.iScreenWidth, Data.iScreenHeight, true);
+		Screen.SetResolution(Data.iScreenWidth, Data.iScreenHeight, Data.bFullscreen);
 	}
 
 	// *********************************************************************************************

@@ -46,9 +46,9 @@ internal static class GameLocalization
 	static void ReadStrings()
 	{
 		TextAsset ta = (TextAsset)Resources.Load("Text/strings");
-		// Splits on each character of NewLine separately and keeps empty entries. Indices
-		// therefore depend on the platform's NewLine and the file's line endings.
-		sText = ta.text.Split(System.Environment.NewLine.ToCharArray(), StringSplitOptions.None);
+		// Splits on the platform's whole NewLine, or a lone \n, and keeps empty entries, so a
+		// two-character line ending is one break.
+		sText = ta.text.Split(new string[] { System.Environment.NewLine, "\n" }, StringSplitOptions.None);
 		ta = null;
 	}
 }

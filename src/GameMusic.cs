@@ -85,6 +85,8 @@ internal static class GameMusic
 			else
 			{
 				sNextTrack = string.Empty;
+				// A fade-out cut short by the same track coming back ends at full volume.
+				fMusicVolume = 1;
 			}
 		}
 		

@@ -36,9 +36,8 @@ internal static class GamePacket
 	/// <returns>The execution time in milliseconds.</returns>
 	public static double TotalTime()
 	{
-		// TickCount counts milliseconds since system start in an int. It wraps to negative after
-		// about 24.9 days.
-		return (double)Environment.TickCount;
+		// TickCount64 counts milliseconds since system start, so it does not wrap.
+		return (double)Environment.TickCount64;
 	}
 	
 	// *********************************************************************************************

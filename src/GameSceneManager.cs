@@ -61,6 +61,7 @@ internal static class GameSceneManager
 				
 				// Remove this scene
 				Scene.Remove(Scene[i]);
+				i--;
 				
 				// Collect garbage
 				GC.Collect();

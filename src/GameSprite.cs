@@ -141,7 +141,8 @@ public struct GameSprite
     }
     public static void CleanUp(ref GameSprite gs)
     {
-        Object.Destroy(gs.sprite);
+        // The whole object goes, with its renderer, not only the sprite component.
+        Object.Destroy(gs.sprite.gameObject);
     }
     public static void AddToPosition(ref GameSprite gs, float fX, float fY)
     {

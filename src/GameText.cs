@@ -100,7 +100,7 @@ class GameText
     /// <summary>
     /// Appends a space to the caller's string through ref. It breaks only at spaces. When text from
     /// iStart through a space is wider than fWidth, it backs up to the previous space, emits the
-    /// part before it, and rescans from there.
+    /// part before it, and rescans from there; a word with no space before it is emitted whole.
     /// </summary>
     public static void ChopString(ref GameText gtm, ref int iFntID, ref string sMsg, float fWidth, out List<string> sList)
     {
@@ -134,6 +134,11 @@ class GameText
                         {
                             break;
                         }
+                    }
+                    // A single word wider than fWidth gets a line of its own, up to this space.
+                    if (j == 0)
+                    {
+                        j = iCurr - iStart;
                     }
 
                     // Rewinds the loop to the new line start.

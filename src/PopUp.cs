@@ -60,6 +60,7 @@ class PopUp : GameScene
             gsBackground.fDepth = 0.01f;
             gsBackground.v2Scale = new GameVector(.97f, .97f);
             gsBackground.clr.fA = 64;
+            GameLocalization.GetString(GameString.BASIC_TITLE, out sTitle);
         }
 
         gbmOptions = new GameButtonManager("button_down", "button_up", "browse", "tondu", 20, ButtonLayout.VERTICAL, 0.01f);
@@ -181,6 +182,7 @@ class PopUp : GameScene
     public override void CleanUp()
     {
         GameSprite.CleanUp(ref gsBackground);
+        gbmOptions.CleanUp();
         if (gbmX != null)
         {
             gbmX.CleanUp();

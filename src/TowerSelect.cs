@@ -99,6 +99,7 @@ class TowerSelect : GameScene
         iBtnGhostID = gbmOptions.AddButton("btn_scores", new GameVector((GameScreen.Width / 2) - 135, GameScreen.Height / 2 + (BUTTON_VERT * i++) - 70));
         
         dOptionAlphaTimer = GamePacket.TotalTime();
+        iNext = 0;
         
         gbmX = new GameButtonManager("button_down", "button_up", string.Empty, "tondu", 20, ButtonLayout._NOTHING, 0.1f);
         iBtnX = gbmX.AddButton("btn_x", new GameVector(gsBackground.v2Position.fX + (gsBackground.fWidth / 2) - 7, gsBackground.v2Position.fY - (gsBackground.fHeight / 2) + 7));

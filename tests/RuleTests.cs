@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The rules the play rests on, checked on the level's own parts.
@@ -83,7 +84,10 @@ public class RuleTests
 	{
 		using (GameRun game = new GameRun())
 		{
+			// Three kinds of treasure leave the last cell of a 2x2 grid empty.
 			LevelStats.iLevelTreasureStats = new int[25];
+			for (int i = 0; i < 3; i++)
+				LevelStats.iLevelTreasureStats[i] = 1;
 			LevelStats.bLevelAchievements = new bool[12];
 			LevelStats.killedHow = KilledHow._NOTHING;
 			string[] sTowers = { "Grips", "Autopterons", "Oil", "Birds", "Knives" };
@@ -185,12 +189,14 @@ public class RuleTests
 		{
 			GameAlertManager alerts = new GameAlertManager();
 			alerts.AddAlert(new GameVector(0, 0), new GameVector(5, 0));
+			GameObject alert = OT.sprites[OT.sprites.Count - 1].gameObject;
 			for (int i = 0; i < 100; i++)
 			{
 				alerts.Update();
 				alerts.Draw();
 			}
 			Assert.Empty(OT.sprites.FindAll(s => s && s.image != null && s.image.name == "alert"));
+			Assert.False(alert);
 		}
 	}
 }

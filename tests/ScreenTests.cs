@@ -125,6 +125,19 @@ public class ScreenTests
 	}
 
 	[Fact]
+	public void PopUpGivesAWordWiderThanItsBoxALineOfItsOwn()
+	{
+		using (GameRun game = new GameRun())
+		{
+			string sWord = "https://www.example.com/a/very/long/address/for/the/box";
+			Assert.True(System.Threading.Tasks.Task.Run(() => GameSceneManager.AddScene(SceneType.POPUP, "See " + sWord + " for more.")).Wait(5000));
+			string s = game.Run("wait 1500", "look");
+			Assert.Contains("text \"Tower\" at 33,190", s);
+			Assert.Contains("text \"See\" at 70,325\ntext \"" + sWord + "\" at 70,345\ntext \"for more.\" at 70,365", s);
+		}
+	}
+
+	[Fact]
 	public void NagScreenPurchaseOpensTheStoreAndNoThanksCloses()
 	{
 		using (GameRun game = new GameRun())

@@ -23,6 +23,7 @@ public class StartTests
 		using (GameRun game = new GameRun())
 		{
 			string sAsk = game.Run("close", "wait 1000", "look");
+			Assert.Contains("text \"Tower\" at 33,190", sAsk);
 			Assert.Contains("Do you really want to quit the game?", sAsk);
 			Assert.DoesNotContain("quit\n", sAsk);
 			string sBack = game.Run("click 200 450", "wait 500", "look");

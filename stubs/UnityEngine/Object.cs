@@ -9,7 +9,8 @@ namespace UnityEngine
 		public string name;
 		bool destroyed;
 
-		// Destroying null does nothing; a destroyed component leaves its GameObject.
+		// Destroying null does nothing; a destroyed component leaves its GameObject, and a destroyed
+		// GameObject takes its components with it.
 		public static void Destroy(Object obj)
 		{
 			if (obj == null)
@@ -18,6 +19,10 @@ namespace UnityEngine
 			Component component = obj as Component;
 			if (component != null && component.gameObject != null)
 				component.gameObject.components.Remove(component);
+			GameObject gameObject = obj as GameObject;
+			if (gameObject != null)
+				foreach (Object part in gameObject.components)
+					part.destroyed = true;
 		}
 
 		// As in Unity, a destroyed object tests false.
