@@ -146,6 +146,8 @@ internal class FauxScores : GameScene
                 new GameVector(GameScreen.Width / 2 + BUTTON_HORZ_OFFSET, GameScreen.Height / 2 +
                     BUTTON_VERT_OFFSET + i * SCORE_SPACING));
         }
+        iBtnPrevID = gbmDownload.AddButton("btn_style", new GameVector(GameScreen.Width / 2 - 75, GameScreen.Height / 2 + 185), GameString.BTN_PREVIOUS);
+        iBtnNextID = gbmDownload.AddButton("btn_style", new GameVector(GameScreen.Width / 2 + 75, GameScreen.Height / 2 + 185), GameString.BTN_NEXT);
 
         // Create the score chart positions.  Center the title position
         v2TitlePosition = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2 - 220));
@@ -217,8 +219,6 @@ internal class FauxScores : GameScene
             // Update the previous button
             if (iListPosition != 0)
             {
-                // iBtnPrevID and iBtnNextID are never assigned here, so they keep the default 0
-                // and refer to the first download button.
                 this.gbmDownload.Button[iBtnPrevID].Enable();
             }
 

@@ -77,8 +77,12 @@ class GameTextBox
             
             UpdateInput();
 
-            bSelected = false;
-            bBarOn = false;
+            // The box stays selected, with its caret, while its keyboard is open.
+            if (keyboard == null)
+            {
+                bSelected = false;
+                bBarOn = false;
+            }
 
 
             // Entries must be non-empty, since string.Replace throws on an empty pattern. Removal

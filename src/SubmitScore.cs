@@ -103,7 +103,7 @@ class SubmitScore : GameScene
         {
             bCanSubmit = true;
         }
-        if (gwSubmit != null && gwSubmit.state != GameWebState.RETRIEVING) { bCanSubmit = true; }
+        if (gwSubmit != null && gwSubmit.state == GameWebState.CRYING_LIKE_IT_DROPPED_ITS_ICE_CREAM) { bCanSubmit = true; }
 
         if (bCanSubmit && 
             gbmOptions.Clicked(iBtnSubmitID))

@@ -150,6 +150,9 @@ class HighScores : GameScene
         if (webRun != null)
             webRun.Update();
 
+        // An empty reply holds no list, so it is taken as a failed request.
+        if (webScores != null && webScores.state == GameWebState.FINISHED && webScores.sText == "")
+            webScores.state = GameWebState.CRYING_LIKE_IT_DROPPED_ITS_ICE_CREAM;
         if (webScores != null && webScores.state == GameWebState.FINISHED)
         {
             int iM = 0;
@@ -267,6 +270,8 @@ class HighScores : GameScene
                 // The chosen row's score becomes the target before the run is fetched, so it is
                 // set even if the download later fails.
                 LevelStats.fScoreToBeat = (float)System.Convert.ToDouble(sScore[i].Replace(",", ""));
+                if (webRun != null)
+                    webRun.Dispose();
                 webRun = new GameWeb("http://scores.example/ttt_service.aspx?action=retrieve_run_1_0&name=" + System.Uri.EscapeDataString(sFullName[i]) + "&score=" + sScore[i].Replace(",", ""));
             }
         }
@@ -408,6 +413,10 @@ class HighScores : GameScene
         gbmDownload.CleanUp();
         if (gbmX != null)
             gbmX.CleanUp();
+        if (webScores != null)
+            webScores.Dispose();
+        if (webRun != null)
+            webRun.Dispose();
         base.CleanUp();
     }
 }
