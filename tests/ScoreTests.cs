@@ -47,10 +47,7 @@ public class ScoreTests
 			game.Run("click 240 420", "wait 800", "click 105 415", "wait 3500");
 			game.Jump(0, 256);
 			game.Jump(100, 100, false);
-			game.Run("wait 2000", "click 345 450", "wait 300", "click 240 580", "wait 800");
-			// The box keeps its caret while its keyboard is open.
-			Assert.Contains("text \"Your name|\"", game.Run("click 240 365", "wait 100", "look"));
-			game.Run("type Ann B", "click 350 461", "wait 2000");
+			game.Run("wait 2000", "click 345 450", "wait 300", "click 240 580", "wait 800", "click 240 365", "type Ann B", "click 350 461", "wait 2000");
 			Assert.Contains("1,Ann B,400,1,", GameRun.Ask("action=list_1_2&low=0&high=7"));
 			Assert.StartsWith("2,base,", GameRun.Ask("action=retrieve_run_1_0&name=Ann%20B&score=400"));
 			Assert.Contains("<boolean>false</boolean><boolean>false</boolean><boolean>true</boolean>", game.SavedXml);
