@@ -15,33 +15,27 @@ internal class Player
     public Player(bool bGhost = false, float fX = 0f, float fY = 0f)
     {
         this.gsImage = new GameSprite("player", 11);
-        this.gsImage.v2Position = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2));
+        this.gsImage.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
         // The body pivots a third of the way down the sprite, so rotation while aiming or flying
         // turns it about the shoulders rather than the middle.
         GameSprite.SetOrigin(ref this.gsImage, this.gsImage.fWidth / 2f, this.gsImage.fHeight / 3f);
         this.gsImage.fDepth = 0.05f;
         this.gsCape = new GameSprite[2];
-        GameSprite[] array = this.gsCape;
-        int num = 0;
-        GameSprite gameSprite = new GameSprite("cape", 12);
-        array[num] = gameSprite;
-        this.gsCape[0].v2Position = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2));
+        this.gsCape[0] = new GameSprite("cape", 12);
+        this.gsCape[0].v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
         // The two capes use mirrored pivots (1/7 and 6/7 of the width). Both halves attach at the
         // same point and fan out to either side.
         GameSprite.SetOrigin(ref this.gsCape[0], this.gsCape[0].fWidth * 0.142857149f, this.gsCape[0].fHeight * 0.142857149f);
         this.gsCape[0].fDepth = 0.051f;
-        array = this.gsCape;
-        num = 1;
-        gameSprite = new GameSprite("cape", 12);
-        array[num] = gameSprite;
-        this.gsCape[1].v2Position = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2));
+        this.gsCape[1] = new GameSprite("cape", 12);
+        this.gsCape[1].v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
         GameSprite.SetOrigin(ref this.gsCape[1], this.gsCape[1].fWidth * 0.857142866f, this.gsCape[1].fHeight * 0.142857149f);
         this.gsCape[1].fDepth = 0.051f;
         this.v2Velocity = new GameVector(0f);
         this.iSndJumpID = GameAudio.LoadSFX("jump");
         this.iSndChainID = GameAudio.LoadSFX("chain");
         this.iSndFailID = GameAudio.LoadSFX("fail");
-        this.v2Position = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2));
+        this.v2Position = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2);
         this.v2StartingPosition = new GameVector(0f);
         this.v2LastPosition = new GameVector(0f);
         this.v2MouseSim = new GameVector(0f);
@@ -58,7 +52,7 @@ internal class Player
         this.dCapeRotationTimer = GamePacket.TotalTime();
         this.dCapeTimer = GamePacket.TotalTime();
         this.dKissingTimer = GamePacket.TotalTime();
-        this.v2KlugeGameVector = new GameVector(0f);
+        this.v2WorldCursor = new GameVector(0f);
     }
 
     /// <summary>
@@ -115,11 +109,11 @@ internal class Player
                 {
                     // Offsets of +45 and -225 degrees turn the velocity heading into the sprite's
                     // facing. The two are 270 degrees apart, matching the mirrored art.
-                    this.gsImage.fRotation = (float)Math.Atan2((double)this.v2Velocity.fY, (double)this.v2Velocity.fX) + 0.7853982f;
+                    this.gsImage.fRotation = (float)Math.Atan2(this.v2Velocity.fY, this.v2Velocity.fX) + 0.7853982f;
                 }
                 else
                 {
-                    this.gsImage.fRotation = (float)Math.Atan2((double)this.v2Velocity.fY, (double)this.v2Velocity.fX) - 3.9269907f;
+                    this.gsImage.fRotation = (float)Math.Atan2(this.v2Velocity.fY, this.v2Velocity.fX) - 3.9269907f;
                 }
                 // Once upward speed drops below 7.5 (fY greater than -7.5), the player shows the
                 // upright falling frame 3 with no rotation. Only a fast climb shows the diving
@@ -164,12 +158,8 @@ internal class Player
                 else
                 {
                     this.gsImage.iFrame = 2;
-                    GameSprite gameSprite2 = this.gsImage;
-                    gameSprite2.v2Position.fX = gameSprite2.v2Position.fX + (this.v2Velocity.fX - this.gsImage.v2Position.fX) * 0.5f;
-                    GameSprite gameSprite3 = this.gsImage;
-                    gameSprite3.v2Position.fY = gameSprite3.v2Position.fY + (this.v2Velocity.fY - this.gsImage.v2Position.fY) * 0.5f;
-                    this.gsImage = gameSprite3;
-                    this.gsImage.v2Position.fX = gameSprite2.v2Position.fX;
+                    this.gsImage.v2Position.fX += (this.v2Velocity.fX - this.gsImage.v2Position.fX) * 0.5f;
+                    this.gsImage.v2Position.fY += (this.v2Velocity.fY - this.gsImage.v2Position.fY) * 0.5f;
                 }
                 // Attaching always draws upright, whatever rotation the flight left behind.
                 this.gsImage.fRotation = 0f;
@@ -256,13 +246,13 @@ internal class Player
         }
         // A fall is detected when the sprite is more than a full screen height below the tower's
         // lowest point. With a 720-pixel-tall screen, that means 360 below it plus the 360
-        // subtracted from the sprite's y. bDemise[0] is set only on the first frame of dying, and
-        // Bail itself plays its effects once.
+        // subtracted from the sprite's y. The PLUMMETED demise is set only on the first frame of
+        // dying, and Bail itself plays its effects once.
         if (!this.bGhost && this.state != PlayerState.WINNING && this.state != PlayerState.KISSING && this.gsImage.v2Position.fY - GameScreen.Height / 2f > levelPacket.tower.fLowestPoint + GameScreen.Height / 2f)
         {
             if (this.state != PlayerState.DYING)
             {
-                GameDataManager.Data.bDemise[0] = true;
+                GameDataManager.Data.bDemise[(int)DemiseType.PLUMMETED] = true;
             }
             this.Bail(ref levelPacket);
         }
@@ -271,10 +261,9 @@ internal class Player
             // The win line is 256 pixels above the top-left tile of the last room. Crossing it
             // launches the player upward at 15 and awards treasures once, because the state then
             // becomes WINNING and this check is skipped.
-            int num = levelPacket.tower.room.Count - 1;
-            int num2 = 0;
-            int num3 = levelPacket.tower.room[num].iHeight - 1;
-            if (this.v2Position.fY < levelPacket.tower.room[num].tile[num2, num3].v2Position.fY - 256f)
+            int iLastRoom = levelPacket.tower.room.Count - 1;
+            int iTopRow = levelPacket.tower.room[iLastRoom].iHeight - 1;
+            if (this.v2Position.fY < levelPacket.tower.room[iLastRoom].tile[0, iTopRow].v2Position.fY - 256f)
             {
                 LevelStats.killedHow = KilledHow._NOTHING;
                 this.v2Velocity.fY = -15f;
@@ -300,23 +289,23 @@ internal class Player
             {
                 if (this.gsImage.iFrame == 0)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - 0.7853981633974483) * 30f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - 0.7853981633974483) * 30f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - Math.PI / 4) * 30f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - Math.PI / 4) * 30f;
                 }
                 else if (this.gsImage.iFrame == 1 || this.gsImage.iFrame == 2 || this.gsImage.iFrame == 4)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + 1.5707963267948966) * 15f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + 1.5707963267948966) * 15f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + Math.PI / 2) * 15f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + Math.PI / 2) * 15f;
                 }
                 else if (this.gsImage.iFrame == 3)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - 2.356194490192345) * 15f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - 2.356194490192345) * 15f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - Math.PI * 3 / 4) * 15f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - Math.PI * 3 / 4) * 15f;
                 }
                 else if (this.gsImage.iFrame == 5)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + 2.0943951023931953) * 50f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + 2.0943951023931953) * 50f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + Math.PI * 2 / 3) * 50f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + Math.PI * 2 / 3) * 50f;
                 }
                 // The capes are always set to opposite flips. This makes the bFlipped test just
                 // below constant, so only one of its branches ever runs.
@@ -324,10 +313,10 @@ internal class Player
                 this.gsCape[1].bFlipped = true;
                 if (this.state != PlayerState.ANGLING)
                 {
-                    this.gsCape[0].fRotation = this.gsCape[1].fRotation = (float)Math.Atan2((double)this.v2Velocity.fY, (double)this.v2Velocity.fX);
+                    this.gsCape[0].fRotation = this.gsCape[1].fRotation = (float)Math.Atan2(this.v2Velocity.fY, this.v2Velocity.fX);
                     if (!this.gsCape[0].bFlipped)
                     {
-                        this.gsCape[0].fRotation -= 3.9269907f;
+            this.gsCape[0].fRotation -= 3.9269907f;
                         this.gsCape[1].fRotation += 0.7853982f;
                     }
                     else
@@ -350,8 +339,8 @@ internal class Player
                 // 200. Moving 10 pixels in a frame gives about ±0.05 rad. The second cape is one
                 // radian out of phase.
                 this.fCapeStep += 0.1f;
-                this.gsCape[0].fRotation += (float)Math.Sin((double)this.fCapeStep) * (this.fDistanceTraveled / 200f);
-                this.gsCape[1].fRotation += (float)Math.Sin((double)(this.fCapeStep + 1f)) * (this.fDistanceTraveled / 200f);
+                this.gsCape[0].fRotation += (float)Math.Sin(this.fCapeStep) * (this.fDistanceTraveled / 200f);
+                this.gsCape[1].fRotation += (float)Math.Sin(this.fCapeStep + 1f) * (this.fDistanceTraveled / 200f);
                 // The cape drawn in front swaps with facing, so the near half stays over the body.
                 this.gsCape[0].fDepth = 0.052f;
                 this.gsCape[1].fDepth = 0.051f;
@@ -360,23 +349,23 @@ internal class Player
             {
                 if (this.gsImage.iFrame == 0)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - 2.356194490192345) * 30f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - 2.356194490192345) * 30f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - Math.PI * 3 / 4) * 30f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - Math.PI * 3 / 4) * 30f;
                 }
                 else if (this.gsImage.iFrame == 1 || this.gsImage.iFrame == 2 || this.gsImage.iFrame == 4)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + 1.5707963267948966) * 15f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + 1.5707963267948966) * 15f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + Math.PI / 2) * 15f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + Math.PI / 2) * 15f;
                 }
                 else if (this.gsImage.iFrame == 3)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - 0.7853981633974483) * 15f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - 0.7853981633974483) * 15f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation - Math.PI / 4) * 15f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation - Math.PI / 4) * 15f;
                 }
                 else if (this.gsImage.iFrame == 5)
                 {
-                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + 1.0471975511965976) * 50f;
-                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + 1.0471975511965976) * 50f;
+                    this.gsCape[0].v2Position.fX = this.gsCape[1].v2Position.fX = this.gsImage.v2Position.fX + (float)Math.Cos(this.gsImage.fRotation + Math.PI / 3) * 50f;
+                    this.gsCape[0].v2Position.fY = this.gsCape[1].v2Position.fY = this.gsImage.v2Position.fY + (float)Math.Sin(this.gsImage.fRotation + Math.PI / 3) * 50f;
                 }
                 else
                 {
@@ -387,10 +376,10 @@ internal class Player
                 this.gsCape[1].bFlipped = true;
                 if (this.state != PlayerState.ANGLING)
                 {
-                    this.gsCape[0].fRotation = this.gsCape[1].fRotation = (float)Math.Atan2((double)this.v2Velocity.fY, (double)this.v2Velocity.fX);
+                    this.gsCape[0].fRotation = this.gsCape[1].fRotation = (float)Math.Atan2(this.v2Velocity.fY, this.v2Velocity.fX);
                     if (!this.gsCape[0].bFlipped)
                     {
-                        this.gsCape[0].fRotation -= 3.9269907f;
+            this.gsCape[0].fRotation -= 3.9269907f;
                         this.gsCape[1].fRotation += 0.7853982f;
                     }
                     else
@@ -409,8 +398,8 @@ internal class Player
                     this.gsCape[1].fRotation = this.gsImage.fRotation - 0.7853982f;
                 }
                 this.fCapeStep += 0.1f;
-                this.gsCape[0].fRotation += (float)Math.Sin((double)this.fCapeStep) * (this.fDistanceTraveled / 200f);
-                this.gsCape[1].fRotation += (float)Math.Sin((double)(this.fCapeStep + 1f)) * (this.fDistanceTraveled / 200f);
+                this.gsCape[0].fRotation += (float)Math.Sin(this.fCapeStep) * (this.fDistanceTraveled / 200f);
+                this.gsCape[1].fRotation += (float)Math.Sin(this.fCapeStep + 1f) * (this.fDistanceTraveled / 200f);
                 this.gsCape[0].fDepth = 0.051f;
                 this.gsCape[1].fDepth = 0.052f;
             }
@@ -421,8 +410,8 @@ internal class Player
                 this.gsCape[0].fRotation = 2.3561945f;
                 this.gsCape[1].fRotation = 0.7853982f;
                 this.fCapeStep += 0.1f;
-                this.gsCape[0].fRotation += (float)Math.Sin((double)this.fCapeStep) * (this.fDistanceTraveled / 200f);
-                this.gsCape[1].fRotation += (float)Math.Sin((double)(this.fCapeStep + 1f)) * (this.fDistanceTraveled / 200f);
+                this.gsCape[0].fRotation += (float)Math.Sin(this.fCapeStep) * (this.fDistanceTraveled / 200f);
+                this.gsCape[1].fRotation += (float)Math.Sin(this.fCapeStep + 1f) * (this.fDistanceTraveled / 200f);
             }
             // Measured after this frame's movement, so it feeds next frame's cape sway.
             this.fDistanceTraveled = GameVector.Distance(ref this.v2Position, ref this.v2LastPosition);
@@ -462,29 +451,29 @@ internal class Player
     private void UpdateHanging(ref LevelPacket levelPacket)
     {
         this.UpdateDirection();
-        bool flag = false;
+        bool bStartAiming = false;
         if (!this.bOverrideActions)
         {
-            this.v2KlugeGameVector.fX = GameInput.v2MousePosition.fX + (float)GameCamera.X();
-            this.v2KlugeGameVector.fY = GameInput.v2MousePosition.fY + GameCamera.v2Offset.fY;
-            if (GameVector.Distance(ref this.v2KlugeGameVector, ref this.gsImage.v2Position) < 64f && GameInput.bhMouseLeftButton.Down)
+            this.v2WorldCursor.fX = GameInput.v2MousePosition.fX + GameCamera.X();
+            this.v2WorldCursor.fY = GameInput.v2MousePosition.fY + GameCamera.v2Offset.fY;
+            if (GameVector.Distance(ref this.v2WorldCursor, ref this.gsImage.v2Position) < 64f && GameInput.bhMouseLeftButton.Down)
             {
                 this.v2MouseSim.fX = GameInput.v2MousePosition.fX;
                 this.v2MouseSim.fY = GameInput.v2MousePosition.fY;
-                flag = true;
+                bStartAiming = true;
                 this.bUsingGamePad = false;
             }
         }
-        if (!this.bOverrideActions && (GameInput.bhGamePad[6].Down || GameInput.bhGamePad[8].Down || GameInput.bhGamePad[7].Down || GameInput.bhGamePad[5].Down || Math.Abs(GameInput.v2ThumbstickLeft.fX) > 0.1f || Math.Abs(GameInput.v2ThumbstickLeft.fY) > 0.1f))
+        if (!this.bOverrideActions && (GameInput.bhGamePad[(int)GamePadButtons.DPAD_DOWN].Down || GameInput.bhGamePad[(int)GamePadButtons.DPAD_RIGHT].Down || GameInput.bhGamePad[(int)GamePadButtons.DPAD_LEFT].Down || GameInput.bhGamePad[(int)GamePadButtons.DPAD_UP].Down || Math.Abs(GameInput.v2ThumbstickLeft.fX) > 0.1f || Math.Abs(GameInput.v2ThumbstickLeft.fY) > 0.1f))
         {
             // With a gamepad, the simulated cursor starts on the player's screen position, and the
             // pad then moves it from there.
-            this.v2MouseSim.fX = this.gsImage.v2Position.fX - (float)GameCamera.X();
+            this.v2MouseSim.fX = this.gsImage.v2Position.fX - GameCamera.X();
             this.v2MouseSim.fY = this.gsImage.v2Position.fY - GameCamera.v2Offset.fY;
-            flag = true;
+            bStartAiming = true;
             this.bUsingGamePad = true;
         }
-        if (flag)
+        if (bStartAiming)
         {
             // The grip point becomes the aiming anchor, and the pullback is measured from it.
             this.v2StartingPosition.fX = this.gsImage.v2Position.fX;
@@ -504,81 +493,81 @@ internal class Player
         }
         else
         {
-            bool flag = false;
+            bool bUsingStick = false;
             // The stick takes priority over the d-pad. Each moves the simulated cursor 10 pixels
             // per frame, and stick y is inverted to screen y.
-            if ((double)Math.Abs(GameInput.v2ThumbstickLeft.fX) > 0.1 || (double)Math.Abs(GameInput.v2ThumbstickLeft.fY) > 0.1)
+            if (Math.Abs(GameInput.v2ThumbstickLeft.fX) > 0.1 || Math.Abs(GameInput.v2ThumbstickLeft.fY) > 0.1)
             {
-                flag = true;
+                bUsingStick = true;
             }
-            if (!flag)
+            if (!bUsingStick)
             {
-                if (GameInput.bhGamePad[5].Down)
+                if (GameInput.bhGamePad[(int)GamePadButtons.DPAD_UP].Down)
                 {
                     this.v2MouseSim.fY -= 10f;
                 }
-                if (GameInput.bhGamePad[6].Down)
+                if (GameInput.bhGamePad[(int)GamePadButtons.DPAD_DOWN].Down)
                 {
                     this.v2MouseSim.fY += 10f;
                 }
-                if (GameInput.bhGamePad[7].Down)
+                if (GameInput.bhGamePad[(int)GamePadButtons.DPAD_LEFT].Down)
                 {
                     this.v2MouseSim.fX -= 10f;
                 }
-                if (GameInput.bhGamePad[8].Down)
+                if (GameInput.bhGamePad[(int)GamePadButtons.DPAD_RIGHT].Down)
                 {
                     this.v2MouseSim.fX += 10f;
                 }
             }
-            if (flag)
+            if (bUsingStick)
             {
                 this.v2MouseSim.fX += GameInput.v2ThumbstickLeft.fX * 10f;
                 this.v2MouseSim.fY -= GameInput.v2ThumbstickLeft.fY * 10f;
             }
         }
-        this.v2KlugeGameVector.fX = this.v2MouseSim.fX + (float)GameCamera.X();
-        this.v2KlugeGameVector.fY = this.v2MouseSim.fY + GameCamera.v2Offset.fY;
+        this.v2WorldCursor.fX = this.v2MouseSim.fX + GameCamera.X();
+        this.v2WorldCursor.fY = this.v2MouseSim.fY + GameCamera.v2Offset.fY;
         // The pullback is 20% of the cursor's distance from the anchor, capped at 60. A cursor 200
         // pixels away pulls the body back 40 pixels. Because a distance is never negative, only
         // the upper cap applies.
-        float num = GameVector.Distance(ref this.v2KlugeGameVector, ref this.v2StartingPosition) * 0.2f;
+        float fPullback = GameVector.Distance(ref this.v2WorldCursor, ref this.v2StartingPosition) * 0.2f;
         // This is the angle from the cursor to the anchor. The body sits on the cursor side, and
         // the launch goes the opposite way.
-        float num2 = (float)Math.Atan2((double)(this.v2StartingPosition.fY - (this.v2MouseSim.fY + GameCamera.v2Offset.fY)), (double)(this.v2StartingPosition.fX - (this.v2MouseSim.fX + (float)GameCamera.X())));
-        if (num > 60f)
+        float fAngle = (float)Math.Atan2(this.v2StartingPosition.fY - (this.v2MouseSim.fY + GameCamera.v2Offset.fY), this.v2StartingPosition.fX - (this.v2MouseSim.fX + GameCamera.X()));
+        if (fPullback > 60f)
         {
-            num = 60f;
+            fPullback = 60f;
         }
-        else if (num < -60f)
+        else if (fPullback < -60f)
         {
-            num = -60f;
+            fPullback = -60f;
         }
         if (this.gsImage.bFlipped)
         {
-            this.gsImage.fRotation = num2 + 1.57079637f;
+            this.gsImage.fRotation = fAngle + 1.57079637f;
         }
         else
         {
-            this.gsImage.fRotation = num2 + 1.57079637f;
+            this.gsImage.fRotation = fAngle + 1.57079637f;
         }
-        this.gsImage.v2Position.fX = this.v2StartingPosition.fX - (float)Math.Cos((double)num2) * num;
-        this.gsImage.v2Position.fY = this.v2StartingPosition.fY - (float)Math.Sin((double)num2) * num;
-        bool flag2 = false;
+        this.gsImage.v2Position.fX = this.v2StartingPosition.fX - (float)Math.Cos(fAngle) * fPullback;
+        this.gsImage.v2Position.fY = this.v2StartingPosition.fY - (float)Math.Sin(fAngle) * fPullback;
+        bool bReleased = false;
         // Releasing fires the jump: the mouse button going up, or on a gamepad, every direction
         // released and the stick back inside the deadzone.
         if (!this.bUsingGamePad && !GameInput.bhMouseLeftButton.Down)
         {
-            flag2 = true;
+            bReleased = true;
         }
-        if (this.bUsingGamePad && !GameInput.bhGamePad[6].Down && !GameInput.bhGamePad[8].Down && !GameInput.bhGamePad[5].Down && !GameInput.bhGamePad[7].Down && Math.Abs(GameInput.v2ThumbstickLeft.fX) < 0.1f && Math.Abs(GameInput.v2ThumbstickLeft.fY) < 0.1f)
+        if (this.bUsingGamePad && !GameInput.bhGamePad[(int)GamePadButtons.DPAD_DOWN].Down && !GameInput.bhGamePad[(int)GamePadButtons.DPAD_RIGHT].Down && !GameInput.bhGamePad[(int)GamePadButtons.DPAD_UP].Down && !GameInput.bhGamePad[(int)GamePadButtons.DPAD_LEFT].Down && Math.Abs(GameInput.v2ThumbstickLeft.fX) < 0.1f && Math.Abs(GameInput.v2ThumbstickLeft.fY) < 0.1f)
         {
-            flag2 = true;
+            bReleased = true;
         }
-        if (!this.bOverrideActions && flag2)
+        if (!this.bOverrideActions && bReleased)
         {
             // A release close to the anchor cancels the jump and returns to hanging, so a click
             // without a drag does not launch.
-            if (GameVector.Distance(ref this.v2KlugeGameVector, ref this.v2StartingPosition) > 64f)
+            if (GameVector.Distance(ref this.v2WorldCursor, ref this.v2StartingPosition) > 64f)
             {
                 // Launch speed is 30% of the pullback vector. A full 60-pixel pull gives a speed
                 // of 18 toward and beyond the anchor.
@@ -601,39 +590,23 @@ internal class Player
                 levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
             }
         }
-        GameSprite[] array = this.gsCape;
-        int num3 = 0;
-        GameSprite[] array2 = this.gsCape;
-        int num4 = 1;
         // The capes trail along the pull direction. The slightly different offsets for each half
         // keep them spread apart.
-        array[num3].fRotation = (array2[num4].fRotation = (float)Math.Atan2((double)(this.gsImage.v2Position.fY - this.v2StartingPosition.fY), (double)(this.gsImage.v2Position.fX - this.v2StartingPosition.fX)));
+        this.gsCape[0].fRotation = this.gsCape[1].fRotation = (float)Math.Atan2(this.gsImage.v2Position.fY - this.v2StartingPosition.fY, this.gsImage.v2Position.fX - this.v2StartingPosition.fX);
         if (!this.gsCape[0].bFlipped)
         {
-            array = this.gsCape;
-            num3 = 0;
-            array[num3].fRotation = array[num3].fRotation - 0.8203048f;
-            array2 = this.gsCape;
-            num4 = 1;
-            array2[num4].fRotation = array2[num4].fRotation - 0.7504916f;
+            this.gsCape[0].fRotation -= 0.8203048f;
+            this.gsCape[1].fRotation -= 0.7504916f;
         }
         else
         {
-            array = this.gsCape;
-            num3 = 0;
-            array[num3].fRotation = array[num3].fRotation - 2.39110112f;
-            array2 = this.gsCape;
-            num4 = 1;
-            array2[num4].fRotation = array2[num4].fRotation - 2.32128787f;
+            this.gsCape[0].fRotation -= 2.39110112f;
+            this.gsCape[1].fRotation -= 2.32128787f;
         }
         this.fCapeStep += 0.1f;
-        array = this.gsCape;
-        num3 = 0;
         // Aiming sways twice as strongly as flight (divided by 100 instead of 200).
-        array[num3].fRotation = array[num3].fRotation + (float)Math.Sin((double)this.fCapeStep) * (this.fDistanceTraveled / 100f);
-        array2 = this.gsCape;
-        num4 = 1;
-        array2[num4].fRotation = array2[num4].fRotation + (float)Math.Sin((double)(this.fCapeStep + 1f)) * (this.fDistanceTraveled / 100f);
+        this.gsCape[0].fRotation += (float)Math.Sin(this.fCapeStep) * (this.fDistanceTraveled / 100f);
+        this.gsCape[1].fRotation += (float)Math.Sin(this.fCapeStep + 1f) * (this.fDistanceTraveled / 100f);
     }
 
     private void UpdateSwording(ref LevelPacket levelPacket)
@@ -655,25 +628,25 @@ internal class Player
     private void UpdateJumping(ref LevelPacket levelPacket)
     {
         this.UpdateVelocity();
-        bool flag = false;
-        if (!this.bOverrideActions && this.state != PlayerState.DYING && this.state != PlayerState.WINNING && GameInput.Clicked(ref GameInput.bhKeyboard[0]))
+        bool bGrab = false;
+        if (!this.bOverrideActions && this.state != PlayerState.DYING && this.state != PlayerState.WINNING && GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.SPACE]))
         {
-            flag = true;
+            bGrab = true;
         }
         if (!this.bOverrideActions && this.state != PlayerState.DYING && this.state != PlayerState.WINNING && GameInput.Clicked(ref GameInput.bhMouseLeftButton))
         {
-            flag = true;
+            bGrab = true;
         }
-        if (!this.bOverrideActions && this.state != PlayerState.DYING && this.state != PlayerState.WINNING && GameInput.Clicked(ref GameInput.bhGamePad[0]))
+        if (!this.bOverrideActions && this.state != PlayerState.DYING && this.state != PlayerState.WINNING && GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.A]))
         {
-            flag = true;
+            bGrab = true;
         }
-        if (flag && levelPacket.grips.grip[levelPacket.grips.iClosestGrip].state == GripState.FLASHING)
+        if (bGrab && levelPacket.grips.grip[levelPacket.grips.iClosestGrip].state == GripState.FLASHING)
         {
             this.iGripID = levelPacket.grips.grip[levelPacket.grips.iClosestGrip].iID;
             // The grip position becomes both the target of the pull-in and the anchor for the next
             // aim.
-            this.v2StartingPosition = (this.v2GripPosition = new GameVector(levelPacket.grips.grip[levelPacket.grips.iClosestGrip].v2Position.fX, levelPacket.grips.grip[levelPacket.grips.iClosestGrip].v2Position.fY));
+            this.v2StartingPosition = this.v2GripPosition = new GameVector(levelPacket.grips.grip[levelPacket.grips.iClosestGrip].v2Position.fX, levelPacket.grips.grip[levelPacket.grips.iClosestGrip].v2Position.fY);
             this.state = PlayerState.ATTACHING;
             levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
             // Birds are cleared before starting them, so each grip releases them only once.
@@ -687,10 +660,10 @@ internal class Player
         }
         if (this.gsImage.bFlipped)
         {
-            this.gsImage.fRotation = (float)Math.Atan2((double)this.v2Velocity.fY, (double)this.v2Velocity.fX) + 0.7853982f;
+            this.gsImage.fRotation = (float)Math.Atan2(this.v2Velocity.fY, this.v2Velocity.fX) + 0.7853982f;
             return;
         }
-        this.gsImage.fRotation = (float)Math.Atan2((double)this.v2Velocity.fY, (double)this.v2Velocity.fX) - 3.9269907f;
+        this.gsImage.fRotation = (float)Math.Atan2(this.v2Velocity.fY, this.v2Velocity.fX) - 3.9269907f;
     }
 
     /// <summary>
@@ -702,20 +675,19 @@ internal class Player
     {
         if (this.v2Velocity.fY > 0f)
         {
-            int num = levelPacket.tower.room.Count - 1;
-            int num2 = 0;
-            int num3 = levelPacket.tower.room[num].iHeight - 1;
+            int iLastRoom = levelPacket.tower.room.Count - 1;
+            int iTopRow = levelPacket.tower.room[iLastRoom].iHeight - 1;
             this.gsImage.iFrame = 3;
             this.gsImage.fRotation = 0f;
             this.gsCape[0].fDepth = 0.024f;
             this.gsImage.fDepth = 0.025f;
             this.gsCape[0].fDepth = 0.026f;
-            this.gsImage.v2Position.fX = levelPacket.tower.room[num].tile[num2, num3].v2Position.fX - 128f;
-            this.v2Position.fX = levelPacket.tower.room[num].tile[num2, num3].v2Position.fX - 128f;
+            this.gsImage.v2Position.fX = levelPacket.tower.room[iLastRoom].tile[0, iTopRow].v2Position.fX - 128f;
+            this.v2Position.fX = levelPacket.tower.room[iLastRoom].tile[0, iTopRow].v2Position.fX - 128f;
             this.gsImage.bFlipped = true;
-            if (this.v2Position.fY > levelPacket.tower.room[num].tile[num2, num3].v2Position.fY - 490f - 64f)
+            if (this.v2Position.fY > levelPacket.tower.room[iLastRoom].tile[0, iTopRow].v2Position.fY - 490f - 64f)
             {
-                this.gsImage.v2Position.fY = levelPacket.tower.room[num].tile[num2, num3].v2Position.fY - 490f - 32f;
+                this.gsImage.v2Position.fY = levelPacket.tower.room[iLastRoom].tile[0, iTopRow].v2Position.fY - 490f - 32f;
                 this.gsImage.iFrame = 10;
                 this.gsImage.bFlipped = true;
                 this.gsImage.fRotation = -0.7853982f;
@@ -763,14 +735,13 @@ internal class Player
                 }
                 else
                 {
-                    int num = levelPacket.tower.room.Count - 1;
-                    int num2 = 0;
-                    int num3 = levelPacket.tower.room[num].iHeight - 1;
+                    int iLastRoom = levelPacket.tower.room.Count - 1;
+                    int iTopRow = levelPacket.tower.room[iLastRoom].iHeight - 1;
                     this.gsImage.iFrame = 0;
                     this.gsImage.bFlipped = true;
                     this.gsImage.fRotation = 0.1f;
                     this.gsImage.v2Position.fX = -10f;
-                    this.gsImage.v2Position.fY = levelPacket.tower.room[num].tile[num2, num3].v2Position.fY - 490f - 48f;
+                    this.gsImage.v2Position.fY = levelPacket.tower.room[iLastRoom].tile[0, iTopRow].v2Position.fY - 490f - 48f;
                     this.bDoneKissed = true;
                     levelPacket.fireworks = new FireworksManager();
                     GameAchievement.Award(AchievementType.THIEF_OF_HEARTS);
@@ -787,10 +758,10 @@ internal class Player
     private void UpdateAttaching(ref LevelPacket levelPacket)
     {
         float distance = GameVector.Distance(ref this.gsImage.v2Position, ref this.v2GripPosition);
-        float num = (float)Math.Atan2((double)(this.gsImage.v2Position.fY - this.v2GripPosition.fY), (double)(this.gsImage.v2Position.fX - this.v2GripPosition.fX));
+        float fAngle = (float)Math.Atan2(this.gsImage.v2Position.fY - this.v2GripPosition.fY, this.gsImage.v2Position.fX - this.v2GripPosition.fX);
         distance *= 0.8f;
-        this.gsImage.v2Position.fX = this.v2GripPosition.fX + (float)Math.Cos((double)num) * distance;
-        this.gsImage.v2Position.fY = this.v2GripPosition.fY + (float)Math.Sin((double)num) * distance;
+        this.gsImage.v2Position.fX = this.v2GripPosition.fX + (float)Math.Cos(fAngle) * distance;
+        this.gsImage.v2Position.fY = this.v2GripPosition.fY + (float)Math.Sin(fAngle) * distance;
         // The player faces the grip being pulled toward.
         if (this.v2GripPosition.fX < this.gsImage.v2Position.fX)
         {
@@ -816,12 +787,12 @@ internal class Player
     {
         if (!this.bUsingGamePad)
         {
-            if (GameInput.v2MousePosition.fX + (float)GameCamera.X() < this.gsImage.v2Position.fX)
+            if (GameInput.v2MousePosition.fX + GameCamera.X() < this.gsImage.v2Position.fX)
             {
                 this.gsImage.bFlipped = true;
                 return;
             }
-            if (GameInput.v2MousePosition.fX + (float)GameCamera.X() > this.gsImage.v2Position.fX)
+            if (GameInput.v2MousePosition.fX + GameCamera.X() > this.gsImage.v2Position.fX)
             {
                 this.gsImage.bFlipped = false;
                 return;
@@ -896,10 +867,10 @@ internal class Player
                 LevelStats.sRun = LevelStats.sRun + levelPacket.grBuild.info.Count + ",";
                 for (int i = 0; i < levelPacket.grBuild.info.Count; i++)
                 {
-                    LevelStats.sRun = LevelStats.sRun + Math.Round((double)levelPacket.grBuild.info[i].PosX, 0) + ",";
-                    LevelStats.sRun = LevelStats.sRun + Math.Round((double)levelPacket.grBuild.info[i].PosY, 0) + ",";
-                    LevelStats.sRun = LevelStats.sRun + Math.Round((double)levelPacket.grBuild.info[i].VelX, 0) + ",";
-                    LevelStats.sRun = LevelStats.sRun + Math.Round((double)levelPacket.grBuild.info[i].VelY, 0) + ",";
+                    LevelStats.sRun = LevelStats.sRun + Math.Round(levelPacket.grBuild.info[i].PosX, 0) + ",";
+                    LevelStats.sRun = LevelStats.sRun + Math.Round(levelPacket.grBuild.info[i].PosY, 0) + ",";
+                    LevelStats.sRun = LevelStats.sRun + Math.Round(levelPacket.grBuild.info[i].VelX, 0) + ",";
+                    LevelStats.sRun = LevelStats.sRun + Math.Round(levelPacket.grBuild.info[i].VelY, 0) + ",";
                     LevelStats.sRun = LevelStats.sRun + Math.Round(levelPacket.grBuild.info[i].time, 0) + ",";
                     LevelStats.sRun = LevelStats.sRun + (int)levelPacket.grBuild.info[i].state + ",";
                     LevelStats.sRun = LevelStats.sRun + Convert.ToInt16(levelPacket.grBuild.info[i].flip) + ",";
@@ -919,38 +890,38 @@ internal class Player
     {
         if (levelPacket.grBuild.info.Count != 0)
         {
-            GhostPlayerInfo ghostPlayerInfo = levelPacket.grBuild.info[levelPacket.grBuild.info.Count - 1];
-            ghostPlayerInfo.time = GamePacket.TotalTime() - levelPacket.grBuild.dStartTime;
-            levelPacket.grBuild.info[levelPacket.grBuild.info.Count - 1] = ghostPlayerInfo;
+            GhostPlayerInfo lastInfo = levelPacket.grBuild.info[levelPacket.grBuild.info.Count - 1];
+            lastInfo.time = GamePacket.TotalTime() - levelPacket.grBuild.dStartTime;
+            levelPacket.grBuild.info[levelPacket.grBuild.info.Count - 1] = lastInfo;
         }
         else
         {
             levelPacket.grBuild.dStartTime = GamePacket.TotalTime();
         }
-        GhostPlayerInfo item;
-        item.PosX = this.v2Position.fX;
-        item.PosY = this.v2Position.fY;
+        GhostPlayerInfo info;
+        info.PosX = this.v2Position.fX;
+        info.PosY = this.v2Position.fY;
         // ATTACHING and ANGLING store the grip or anchor point in the velocity fields. Replay
         // eases toward it rather than integrating.
         if (this.state == PlayerState.ATTACHING)
         {
-            item.VelX = this.v2GripPosition.fX;
-            item.VelY = this.v2GripPosition.fY;
+            info.VelX = this.v2GripPosition.fX;
+            info.VelY = this.v2GripPosition.fY;
         }
         else if (this.state == PlayerState.ANGLING)
         {
-            item.VelX = this.v2StartingPosition.fX;
-            item.VelY = this.v2StartingPosition.fY;
+            info.VelX = this.v2StartingPosition.fX;
+            info.VelY = this.v2StartingPosition.fY;
         }
         else
         {
-            item.VelX = this.v2Velocity.fX;
-            item.VelY = this.v2Velocity.fY;
+            info.VelX = this.v2Velocity.fX;
+            info.VelY = this.v2Velocity.fY;
         }
-        item.flip = this.gsImage.bFlipped;
-        item.state = this.state;
-        item.time = 0.0;
-        levelPacket.grBuild.info.Add(item);
+        info.flip = this.gsImage.bFlipped;
+        info.state = this.state;
+        info.time = 0.0;
+        levelPacket.grBuild.info.Add(info);
     }
 
     /// <summary>
@@ -1028,5 +999,5 @@ internal class Player
 
     public int iLastGripID;
 
-    private GameVector v2KlugeGameVector;
+    private GameVector v2WorldCursor;
 }
