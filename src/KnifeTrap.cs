@@ -100,8 +100,8 @@ class KnifeTrap
             case KnifeState.FLYING: 
                 
                 // The knife moves 13 units per frame.
-                float fX = (float)Math.Cos( (double)fRotation ) * 13.0f;
-                float fY = (float)Math.Sin( (double)fRotation ) * 13.0f;
+                float fX = (float)Math.Cos(fRotation) * 13.0f;
+                float fY = (float)Math.Sin(fRotation) * 13.0f;
 
                 gsKnife.v2Position.fX -= fX;
                 gsKnife.v2Position.fY -= fY;
@@ -123,7 +123,7 @@ class KnifeTrap
                         levelPacket.alerts.AddAlert(new GameVector(gsKnife.v2Position.fX, gsKnife.v2Position.fY), new GameVector(-fX / 2.0f, -fY / 2.0f));
 
                         levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
-                        GameDataManager.Data.bDemise[2] = true;
+                        GameDataManager.Data.bDemise[(int)DemiseType.KNIFED] = true;
                         LevelStats.killedHow = KilledHow.KNIFE;
 
                         GameAudio.PlaySFX(iSndHitID);
@@ -149,7 +149,7 @@ class KnifeTrap
 
                     // Bounces off with horizontal speed 10 along the firing direction and an
                     // upward push of 5, then falls under gravity 0.15.
-                    v2Velocity = new GameVector((float)Math.Cos((double)fRotation) * 10.0f, -5.0f);
+                    v2Velocity = new GameVector((float)Math.Cos(fRotation) * 10.0f, -5.0f);
 
                 }
 
@@ -161,7 +161,7 @@ class KnifeTrap
 
                 gsKnife.v2Position.fX += v2Velocity.fX;
                 gsKnife.v2Position.fY += v2Velocity.fY;
-                v2Velocity.fY += 0.15f;
+                v2Velocity.fY += Player.GRAVITY;
 
                 break;
 

@@ -121,7 +121,7 @@ class Level : GameScene
                     int m = Convert.ToInt16(sBuff);
                     sBuff = "";
                     i++;
-                    GhostPlayerInfo hip;
+                    GhostPlayerInfo info;
                     for (int j = 0; j < m; j++)
                     {
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -129,7 +129,7 @@ class Level : GameScene
                             sBuff += sCurrentFile.Substring(i, 1);
                             i++;
                         }
-                        hip.PosX = (float)Convert.ToDouble(sBuff);
+                        info.PosX = (float)Convert.ToDouble(sBuff);
                         sBuff = "";
                         i++;
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -137,7 +137,7 @@ class Level : GameScene
                             sBuff += sCurrentFile.Substring(i, 1);
                             i++;
                         }
-                        hip.PosY = (float)Convert.ToDouble(sBuff);
+                        info.PosY = (float)Convert.ToDouble(sBuff);
                         sBuff = "";
                         i++;
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -147,7 +147,7 @@ class Level : GameScene
                         }
                         // VelX is parsed as a 16-bit integer, unlike the other numeric fields, so
                         // a value with a decimal point makes this throw.
-                        hip.VelX = Convert.ToInt16(sBuff);
+                        info.VelX = Convert.ToInt16(sBuff);
                         sBuff = "";
                         i++;
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -155,7 +155,7 @@ class Level : GameScene
                             sBuff += sCurrentFile.Substring(i, 1);
                             i++;
                         }
-                        hip.VelY = (float)Convert.ToDouble(sBuff);
+                        info.VelY = (float)Convert.ToDouble(sBuff);
                         sBuff = "";
                         i++;
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -163,7 +163,7 @@ class Level : GameScene
                             sBuff += sCurrentFile.Substring(i, 1);
                             i++;
                         }
-                        hip.time = (float)Convert.ToDouble(sBuff);
+                        info.time = (float)Convert.ToDouble(sBuff);
                         sBuff = "";
                         i++;
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -171,7 +171,7 @@ class Level : GameScene
                             sBuff += sCurrentFile.Substring(i, 1);
                             i++;
                         }
-                        hip.state = (PlayerState)Convert.ToInt16(sBuff);
+                        info.state = (PlayerState)Convert.ToInt16(sBuff);
                         sBuff = "";
                         i++;
                         while (sCurrentFile.Substring(i, 1) != ",")
@@ -180,10 +180,10 @@ class Level : GameScene
                             i++;
                         }
                         // "0" gives false and any other integer gives true.
-                        hip.flip = Convert.ToBoolean(Convert.ToInt16(sBuff));
+                        info.flip = Convert.ToBoolean(Convert.ToInt16(sBuff));
                         sBuff = "";
                         i++;
-                        levelPacket.grRun.info.Add(hip);
+                        levelPacket.grRun.info.Add(info);
                     }
                     // The prefix is restored so sCurrentFile still marks this load as a ghost run.
                     sCurrentFile = "RUN+" + sCurrentFile;
@@ -196,25 +196,25 @@ class Level : GameScene
                     levelPacket.type = TowerType.TRAINING;
                     levelPacket.sTrainingTiles = new List<string>();
                     levelPacket.iCurrentTrainingTile = 0;
-                    System.Xml.XmlReader obj1 = null;
-                    GameFileIO.OpenXML("Towers/", sCurrentFile, out obj1);
-                    obj1.Read();
+                    System.Xml.XmlReader reader = null;
+                    GameFileIO.OpenXML("Towers/", sCurrentFile, out reader);
+                    reader.Read();
                     // Every node is read. Only nodes with attributes named "Tower" or "File" are
                     // used, and "File" entries keep their order as tile sequence.
-                    while (!obj1.EOF)
+                    while (!reader.EOF)
                     {
-                        if (obj1.AttributeCount != 0)
+                        if (reader.AttributeCount != 0)
                         {
-                            switch (obj1.Name)
+                            switch (reader.Name)
                             {
-                                case "Tower": levelPacket.sTrainingTowerName = obj1.GetAttribute("Name"); break;
-                                case "File": levelPacket.sTrainingTiles.Add(obj1.GetAttribute("Name")); break;
+                                case "Tower": levelPacket.sTrainingTowerName = reader.GetAttribute("Name"); break;
+                                case "File": levelPacket.sTrainingTiles.Add(reader.GetAttribute("Name")); break;
                             }
                         }
-                        obj1.Read();
+                        reader.Read();
                     }
-                    obj1.Close();
-                    obj1 = null;
+                    reader.Close();
+                    reader = null;
                 }
             }
             // The default cause of death is a fall, until something else sets it.
@@ -291,7 +291,7 @@ class Level : GameScene
             LevelStats.fScore = 0;
             fScore = 0;
             // The 12 per-level achievement flags are reset for each new level.
-            LevelStats.bLevelAchievements = new bool[12];
+            LevelStats.bLevelAchievements = new bool[GameAchievement.ACHIEVEMENT_COUNT];
             for (int i = 0; i < 12; i++)
             {
                 LevelStats.bLevelAchievements[i] = false;
@@ -365,7 +365,7 @@ class Level : GameScene
 
         // Height is camera travel divided by 18. Example: 18000 units gives 1000, the threshold
         // for UNTO_THE_LADDER.
-        LevelStats.fHeight = (float)(Math.Abs(GameCamera.v2Offset.fY - fStartingHeight) / 18);
+        LevelStats.fHeight = Math.Abs(GameCamera.v2Offset.fY - fStartingHeight) / 18;
         // The best height is written every frame it is exceeded, not only when the level ends.
         if (LevelStats.fHeight > GameDataManager.Data.fBestHeight)
         {

@@ -227,7 +227,7 @@ class Stats : GameScene
         {
             gsTreasure = new GameSprite[iTreasureWidth, iTreasureHeight];
             GameVector v2 = new GameVector(GameScreen.Width / 2 - 220, GameScreen.Height / 2 - 160);
-            int count = -1;
+            int iType = -1;
             for (int i = 0; i < iTreasureHeight; i++)
             {
                 for (int j = 0; j < iTreasureWidth; j++)
@@ -242,19 +242,19 @@ class Stats : GameScene
 
                     // Scans forward from the last type found, so cells receive the collected types
                     // in enum order and no type repeats.
-                    for (int a = count + 1; a < (int)TreasureType._NOTHING; a++)
+                    for (int a = iType + 1; a < (int)TreasureType._NOTHING; a++)
                     {
                         if (LevelStats.iLevelTreasureStats[a] > 0)
                         {
-                            count = a;
+                            iType = a;
                             break;
                         }
                     }
-                    if (count != -1)
+                    if (iType != -1)
                     {
 
                         string s;
-                        s = Treasure.GetTreasureString((TreasureType)count);
+                        s = Treasure.GetTreasureString((TreasureType)iType);
                         gsTreasure[j, i] = new GameSprite(s, 1);
                         // Column j sits at (j+1)/(w+1) of a 225 px span. With w = 3 the offsets
                         // are 56.25, 112.5 and 168.75.
@@ -279,43 +279,43 @@ class Stats : GameScene
         #endregion
         #region Achievements
 
-        int count2 = 0;
-        for (int i = 0; i < (int)GameAchievement.ACHIEVEMENT_COUNT; i++)
+        int iEarned = 0;
+        for (int i = 0; i < GameAchievement.ACHIEVEMENT_COUNT; i++)
         {
             if (LevelStats.bLevelAchievements[i])
             {
-                count2++;
+                iEarned++;
             }
         }
-        iAchievementCount = count2;
+        iAchievementCount = iEarned;
         if (iAchievementCount != 0)
         {
             gsAchievement = new GameSprite[iAchievementCount];
         }
 
-        int count3 = 0;
-        for (int i = 0; i < (int)GameAchievement.ACHIEVEMENT_COUNT; i++)
+        int iSlot = 0;
+        for (int i = 0; i < GameAchievement.ACHIEVEMENT_COUNT; i++)
         {
             if (LevelStats.bLevelAchievements[i])
             {
                 // Zero-pads the number to two digits, so index 0 loads "achievement_01-sm-1".
                 if (i + 1 < 10)
                 {
-                    gsAchievement[count3] = new GameSprite("achievement_0" + (i + 1) + "-sm-1", 1);
+                    gsAchievement[iSlot] = new GameSprite("achievement_0" + (i + 1) + "-sm-1", 1);
                 }
                 else
                 {
-                    gsAchievement[count3] = new GameSprite("achievement_" + (i + 1) + "-sm-1", 1);
+                    gsAchievement[iSlot] = new GameSprite("achievement_" + (i + 1) + "-sm-1", 1);
                 }
 
-                gsAchievement[count3].v2Position = new GameVector(GameScreen.Width / 2 + 110, GameScreen.Height / 2 - 10);
-                GameSprite.SetOrigin(ref gsAchievement[count3], gsAchievement[count3].fWidth / 2, gsAchievement[count3].fHeight * 0.8f);
+                gsAchievement[iSlot].v2Position = new GameVector(GameScreen.Width / 2 + 110, GameScreen.Height / 2 - 10);
+                GameSprite.SetOrigin(ref gsAchievement[iSlot], gsAchievement[iSlot].fWidth / 2, gsAchievement[iSlot].fHeight * 0.8f);
                 // Depth rises slightly with achievement index so later badges layer consistently
                 // above earlier ones.
-                gsAchievement[count3].fDepth = 0.03f + (((float)i) / ((int)GameAchievement.ACHIEVEMENT_COUNT) / 10f);
-                gsAchievement[count3].clr = new GameColor(255, 255, 255, 64);
+                gsAchievement[iSlot].fDepth = 0.03f + ((float)i / GameAchievement.ACHIEVEMENT_COUNT / 10f);
+                gsAchievement[iSlot].clr = new GameColor(255, 255, 255, 64);
 
-                count3++;
+                iSlot++;
             }
         }
         #endregion
@@ -400,7 +400,7 @@ class Stats : GameScene
             {
                 float fMin = 45;
                 float fMax = 90;
-                gsAchievement[i].fRotation += ((((float)i/(float)iAchievementCount) * fMax - fMin) *  Mathf.Deg2Rad - gsAchievement[i].fRotation) * 0.1f;
+                gsAchievement[i].fRotation += ((((float)i/iAchievementCount) * fMax - fMin) *  Mathf.Deg2Rad - gsAchievement[i].fRotation) * 0.1f;
             }
         }
 

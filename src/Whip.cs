@@ -87,7 +87,7 @@ class Whip
             for (int i = 0; i < MAX_LINKS; i++)
             {
                 // Precalculate current link length
-                float fCurLength = (float)i / (float)MAX_LINKS;
+                float fCurLength = (float)i / MAX_LINKS;
 
                 // Set up positions
                 gsLink[i].v2Position.fX = levelPacket.player.v2StartingPosition.fX - fCos * (fDistance * fCurLength);
