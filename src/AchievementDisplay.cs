@@ -83,7 +83,7 @@ class AchievementDisplay : GameScene
         gsAchievement.v2Scale.fY = gsAchievement.v2Scale.fX;
 
         // gbmX is used here without the null check above; it is created in InternalInitialize.
-        if (GameInput.Clicked(ref GameInput.bhKeyboard[2]) || GameInput.Clicked(ref GameInput.bhGamePad[4]) || GameInput.Clicked(ref GameInput.bhGamePad[1]) || gbmX.Clicked(iBtnX))
+        if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) || GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) || GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) || gbmX.Clicked(iBtnX))
         {
             // Exit scene
             NextScene = SceneType._NOTHING;

@@ -370,7 +370,7 @@ class Arrow
         gsArrow.v2Position.fX += v2Velocity.fX;
         gsArrow.v2Position.fY += v2Velocity.fY;
         // Gravity adds 0.15 to the downward speed every frame, in any state.
-        v2Velocity.fY += 0.15f;
+        v2Velocity.fY += Player.GRAVITY;
 
         switch (state)
         {
@@ -389,7 +389,7 @@ class Arrow
                             {
                                 levelPacket.player.v2Velocity.fY = 0;
                             }
-                            GameDataManager.Data.bDemise[3] = true;
+                            GameDataManager.Data.bDemise[(int)DemiseType.SHOT] = true;
                             levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
                             LevelStats.killedHow = KilledHow.ARCHER;
                             GameAudio.PlaySFX(iSndHitID);

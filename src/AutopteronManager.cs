@@ -174,7 +174,7 @@ class Autopteron
                 }
                 levelPacket.alerts.AddAlert(new GameVector(gsBody.v2Position.fX, gsBody.v2Position.fY), new GameVector(0));
                 levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
-                GameDataManager.Data.bDemise[1] = true;
+                GameDataManager.Data.bDemise[(int)DemiseType.CHOPPED] = true;
                 if (!bFixed)
                 {
                     // A knocked drone starts to wobble, turning the way it was pushed. Fixed

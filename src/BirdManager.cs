@@ -176,7 +176,7 @@ class Bird
                             {
                                 levelPacket.player.v2Velocity.fY = 0;
                             }
-                            GameDataManager.Data.bDemise[4] = true;
+                            GameDataManager.Data.bDemise[(int)DemiseType.PECKED] = true;
                             LevelStats.killedHow = KilledHow.BIRD;
                             levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
                         }

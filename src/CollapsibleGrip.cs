@@ -80,7 +80,7 @@ class CollapsibleGrip
             else
                 gsDebris.fRotation += 0.02f;
 
-            v2DebrisVelocity.fY += 0.15f;
+            v2DebrisVelocity.fY += Player.GRAVITY;
             gsDebris.v2Position.fY += v2DebrisVelocity.fY;
 
         }

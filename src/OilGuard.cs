@@ -168,7 +168,7 @@ class OilGuard
 				//Alert time...
 				levelPacket.alerts.AddAlert(new GameVector(levelPacket.player.v2Position.fX, levelPacket.player.v2Position.fY), new GameVector(0, 5));
 				
-				GameDataManager.Data.bDemise[5] = true;
+				GameDataManager.Data.bDemise[(int)DemiseType.BOILED] = true;
 				LevelStats.killedHow = KilledHow.OIL;
 				levelPacket.player.AddPlayerInfoToGhostRun(ref levelPacket);
 				
