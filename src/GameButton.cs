@@ -148,10 +148,10 @@ internal class GameButton
 			// entry 1.
 			if (iSelected == iID && Layout != ButtonLayout._NOTHING)
 			{
-				if (GameInput.bhGamePad[0].Down || GameInput.bhKeyboard[1].Down)
+				if (GameInput.bhGamePad[(int)GamePadButtons.A].Down || GameInput.bhKeyboard[(int)GameKeyboardButtons.ENTER].Down)
 					AdjustFrame(ref iNextFrame, true);
 
-				if (GameInput.Released(ref GameInput.bhGamePad[0]) || GameInput.Released(ref GameInput.bhKeyboard[1]))
+				if (GameInput.Released(ref GameInput.bhGamePad[(int)GamePadButtons.A]) || GameInput.Released(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ENTER]))
 					Clicked();
 			}
 		}

@@ -99,61 +99,61 @@ public static class GameInput
 		// Slot layout: 0 Space, 1 Enter, 2 Escape, 3 Tab, 4 to 7 Right, Left, Up and Down arrows,
 		// 8 to 33 A to Z, 34 to 43 digits 0 to 9, 44 Shift, 45 Backspace, 46 Period. GetKeyDown
 		// reports a press event, not a held key.
-		bhKeyboard[7].Down = Input.GetKeyDown(KeyCode.DownArrow);
-		bhKeyboard[5].Down = Input.GetKeyDown(KeyCode.LeftArrow);
-		bhKeyboard[4].Down = Input.GetKeyDown(KeyCode.RightArrow);
-		bhKeyboard[6].Down = Input.GetKeyDown(KeyCode.UpArrow);
-		bhKeyboard[1].Down = Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return);
-		bhKeyboard[2].Down = Input.GetKeyDown(KeyCode.Escape);
-		bhKeyboard[0].Down = Input.GetKeyDown(KeyCode.Space);
-		bhKeyboard[3].Down = Input.GetKeyDown(KeyCode.Tab);
+		bhKeyboard[(int)GameKeyboardButtons.ARROW_DOWN].Down = Input.GetKeyDown(KeyCode.DownArrow);
+		bhKeyboard[(int)GameKeyboardButtons.ARROW_LEFT].Down = Input.GetKeyDown(KeyCode.LeftArrow);
+		bhKeyboard[(int)GameKeyboardButtons.ARROW_RIGHT].Down = Input.GetKeyDown(KeyCode.RightArrow);
+		bhKeyboard[(int)GameKeyboardButtons.ARROW_UP].Down = Input.GetKeyDown(KeyCode.UpArrow);
+		bhKeyboard[(int)GameKeyboardButtons.ENTER].Down = Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return);
+		bhKeyboard[(int)GameKeyboardButtons.ESCAPE].Down = Input.GetKeyDown(KeyCode.Escape);
+		bhKeyboard[(int)GameKeyboardButtons.SPACE].Down = Input.GetKeyDown(KeyCode.Space);
+		bhKeyboard[(int)GameKeyboardButtons.TAB].Down = Input.GetKeyDown(KeyCode.Tab);
 		
-		bhKeyboard[8].Down = Input.GetKeyDown(KeyCode.A);
-		bhKeyboard[9].Down = Input.GetKeyDown(KeyCode.B);
-		bhKeyboard[10].Down = Input.GetKeyDown(KeyCode.C);
-		bhKeyboard[11].Down = Input.GetKeyDown(KeyCode.D);
-		bhKeyboard[12].Down = Input.GetKeyDown(KeyCode.E);
-		bhKeyboard[13].Down = Input.GetKeyDown(KeyCode.F);
-		bhKeyboard[14].Down = Input.GetKeyDown(KeyCode.G);
-		bhKeyboard[15].Down = Input.GetKeyDown(KeyCode.H);
-		bhKeyboard[16].Down = Input.GetKeyDown(KeyCode.I);
-		bhKeyboard[17].Down = Input.GetKeyDown(KeyCode.J);
-		bhKeyboard[18].Down = Input.GetKeyDown(KeyCode.K);
-		bhKeyboard[19].Down = Input.GetKeyDown(KeyCode.L);
-		bhKeyboard[20].Down = Input.GetKeyDown(KeyCode.M);
-		bhKeyboard[21].Down = Input.GetKeyDown(KeyCode.N);
-		bhKeyboard[22].Down = Input.GetKeyDown(KeyCode.O);
-		bhKeyboard[23].Down = Input.GetKeyDown(KeyCode.P);
-		bhKeyboard[24].Down = Input.GetKeyDown(KeyCode.Q);
-		bhKeyboard[25].Down = Input.GetKeyDown(KeyCode.R);
-		bhKeyboard[26].Down = Input.GetKeyDown(KeyCode.S);
-		bhKeyboard[27].Down = Input.GetKeyDown(KeyCode.T);
-		bhKeyboard[28].Down = Input.GetKeyDown(KeyCode.U);
-		bhKeyboard[29].Down = Input.GetKeyDown(KeyCode.V);
-		bhKeyboard[30].Down = Input.GetKeyDown(KeyCode.W);
-		bhKeyboard[31].Down = Input.GetKeyDown(KeyCode.X);
-		bhKeyboard[32].Down = Input.GetKeyDown(KeyCode.Y);
-		bhKeyboard[33].Down = Input.GetKeyDown(KeyCode.Z);
+		bhKeyboard[(int)GameKeyboardButtons.A].Down = Input.GetKeyDown(KeyCode.A);
+		bhKeyboard[(int)GameKeyboardButtons.B].Down = Input.GetKeyDown(KeyCode.B);
+		bhKeyboard[(int)GameKeyboardButtons.C].Down = Input.GetKeyDown(KeyCode.C);
+		bhKeyboard[(int)GameKeyboardButtons.D].Down = Input.GetKeyDown(KeyCode.D);
+		bhKeyboard[(int)GameKeyboardButtons.E].Down = Input.GetKeyDown(KeyCode.E);
+		bhKeyboard[(int)GameKeyboardButtons.F].Down = Input.GetKeyDown(KeyCode.F);
+		bhKeyboard[(int)GameKeyboardButtons.G].Down = Input.GetKeyDown(KeyCode.G);
+		bhKeyboard[(int)GameKeyboardButtons.H].Down = Input.GetKeyDown(KeyCode.H);
+		bhKeyboard[(int)GameKeyboardButtons.I].Down = Input.GetKeyDown(KeyCode.I);
+		bhKeyboard[(int)GameKeyboardButtons.J].Down = Input.GetKeyDown(KeyCode.J);
+		bhKeyboard[(int)GameKeyboardButtons.K].Down = Input.GetKeyDown(KeyCode.K);
+		bhKeyboard[(int)GameKeyboardButtons.L].Down = Input.GetKeyDown(KeyCode.L);
+		bhKeyboard[(int)GameKeyboardButtons.M].Down = Input.GetKeyDown(KeyCode.M);
+		bhKeyboard[(int)GameKeyboardButtons.N].Down = Input.GetKeyDown(KeyCode.N);
+		bhKeyboard[(int)GameKeyboardButtons.O].Down = Input.GetKeyDown(KeyCode.O);
+		bhKeyboard[(int)GameKeyboardButtons.P].Down = Input.GetKeyDown(KeyCode.P);
+		bhKeyboard[(int)GameKeyboardButtons.Q].Down = Input.GetKeyDown(KeyCode.Q);
+		bhKeyboard[(int)GameKeyboardButtons.R].Down = Input.GetKeyDown(KeyCode.R);
+		bhKeyboard[(int)GameKeyboardButtons.S].Down = Input.GetKeyDown(KeyCode.S);
+		bhKeyboard[(int)GameKeyboardButtons.T].Down = Input.GetKeyDown(KeyCode.T);
+		bhKeyboard[(int)GameKeyboardButtons.U].Down = Input.GetKeyDown(KeyCode.U);
+		bhKeyboard[(int)GameKeyboardButtons.V].Down = Input.GetKeyDown(KeyCode.V);
+		bhKeyboard[(int)GameKeyboardButtons.W].Down = Input.GetKeyDown(KeyCode.W);
+		bhKeyboard[(int)GameKeyboardButtons.X].Down = Input.GetKeyDown(KeyCode.X);
+		bhKeyboard[(int)GameKeyboardButtons.Y].Down = Input.GetKeyDown(KeyCode.Y);
+		bhKeyboard[(int)GameKeyboardButtons.Z].Down = Input.GetKeyDown(KeyCode.Z);
 		
-		bhKeyboard[34].Down = Input.GetKeyDown(KeyCode.Alpha0);
-		bhKeyboard[35].Down = Input.GetKeyDown(KeyCode.Alpha1);
-		bhKeyboard[36].Down = Input.GetKeyDown(KeyCode.Alpha2);
-		bhKeyboard[37].Down = Input.GetKeyDown(KeyCode.Alpha3);
-		bhKeyboard[38].Down = Input.GetKeyDown(KeyCode.Alpha4);
-		bhKeyboard[39].Down = Input.GetKeyDown(KeyCode.Alpha5);
-		bhKeyboard[40].Down = Input.GetKeyDown(KeyCode.Alpha6);
-		bhKeyboard[41].Down = Input.GetKeyDown(KeyCode.Alpha7);
-		bhKeyboard[42].Down = Input.GetKeyDown(KeyCode.Alpha8);
-		bhKeyboard[43].Down = Input.GetKeyDown(KeyCode.Alpha9);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_0].Down = Input.GetKeyDown(KeyCode.Alpha0);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_1].Down = Input.GetKeyDown(KeyCode.Alpha1);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_2].Down = Input.GetKeyDown(KeyCode.Alpha2);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_3].Down = Input.GetKeyDown(KeyCode.Alpha3);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_4].Down = Input.GetKeyDown(KeyCode.Alpha4);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_5].Down = Input.GetKeyDown(KeyCode.Alpha5);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_6].Down = Input.GetKeyDown(KeyCode.Alpha6);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_7].Down = Input.GetKeyDown(KeyCode.Alpha7);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_8].Down = Input.GetKeyDown(KeyCode.Alpha8);
+		bhKeyboard[(int)GameKeyboardButtons.NUM_9].Down = Input.GetKeyDown(KeyCode.Alpha9);
 		
 		// Shift is the only held state in the keyboard table.
 		if(Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
-			bhKeyboard[44].Down = true;
+			bhKeyboard[(int)GameKeyboardButtons.SHIFT].Down = true;
 		else
-			bhKeyboard[44].Down = false;
+			bhKeyboard[(int)GameKeyboardButtons.SHIFT].Down = false;
 		
-		bhKeyboard[45].Down = Input.GetKeyDown(KeyCode.Backspace);
-		bhKeyboard[46].Down = Input.GetKeyDown(KeyCode.Period);
+		bhKeyboard[(int)GameKeyboardButtons.BACKSPACE].Down = Input.GetKeyDown(KeyCode.Backspace);
+		bhKeyboard[(int)GameKeyboardButtons.PERIOD].Down = Input.GetKeyDown(KeyCode.Period);
 		
 		// Keyboard presses select mouse mode. The gamepad checks run later, so gamepad wins when
 		// both happen in one step.
@@ -167,25 +167,23 @@ public static class GameInput
 		for(int i = 0; i < GAMEPAD_BUTTONS; i++)
 			bhGamePad[i].LastDown = bhGamePad[i].Down;
 		
-		// Slots 0 to 3 are buttons 0 to 3. 4 is button 6, 9 is button 5, 10 is button 4, and 13 is
-		// button 7. The named axes must exist in Unity's Input Manager, or GetAxis throws.
-		bhGamePad[0].Down = Input.GetKeyDown("joystick button 0") ? true : false;
-		bhGamePad[1].Down = Input.GetKeyDown("joystick button 1") ? true : false;
-		bhGamePad[2].Down = Input.GetKeyDown("joystick button 2") ? true : false;
-		bhGamePad[3].Down = Input.GetKeyDown("joystick button 3") ? true : false;
-		bhGamePad[4].Down = Input.GetKeyDown("joystick button 6") ? true : false;
-		// D-pad slots read axes each step, so they are held states, unlike the button slots. 5 is
-		// up, 6 down, 7 left and 8 right.
-		bhGamePad[5].Down = Input.GetAxis("DPadVert") > 0 ? true : false;
-		bhGamePad[6].Down = Input.GetAxis("DPadVert") < 0 ? true : false;
-		bhGamePad[7].Down = Input.GetAxis("DPadHorz") < 0 ? true : false;
-		bhGamePad[8].Down = Input.GetAxis("DPadHorz") > 0 ? true : false;
-		bhGamePad[10].Down = Input.GetKeyDown("joystick button 4") ? true : false;
-		bhGamePad[9].Down = Input.GetKeyDown("joystick button 5") ? true : false;
-		// An axis of 0.6 sets slot 12, -0.6 sets slot 11, and 0.3 sets neither.
-		bhGamePad[12].Down = Input.GetAxis("Triggers") > TRIGGER_SENSITIVITY ? true : false;
-		bhGamePad[11].Down = Input.GetAxis("Triggers") < -TRIGGER_SENSITIVITY ? true : false;
-		bhGamePad[13].Down = Input.GetKeyDown("joystick button 7") ? true : false;
+		// The named axes must exist in Unity's Input Manager, or GetAxis throws.
+		bhGamePad[(int)GamePadButtons.A].Down = Input.GetKeyDown("joystick button 0");
+		bhGamePad[(int)GamePadButtons.B].Down = Input.GetKeyDown("joystick button 1");
+		bhGamePad[(int)GamePadButtons.X].Down = Input.GetKeyDown("joystick button 2");
+		bhGamePad[(int)GamePadButtons.Y].Down = Input.GetKeyDown("joystick button 3");
+		bhGamePad[(int)GamePadButtons.BACK].Down = Input.GetKeyDown("joystick button 6");
+		// D-pad slots read axes each step, so they are held states, unlike the button slots.
+		bhGamePad[(int)GamePadButtons.DPAD_UP].Down = Input.GetAxis("DPadVert") > 0;
+		bhGamePad[(int)GamePadButtons.DPAD_DOWN].Down = Input.GetAxis("DPadVert") < 0;
+		bhGamePad[(int)GamePadButtons.DPAD_LEFT].Down = Input.GetAxis("DPadHorz") < 0;
+		bhGamePad[(int)GamePadButtons.DPAD_RIGHT].Down = Input.GetAxis("DPadHorz") > 0;
+		bhGamePad[(int)GamePadButtons.BUMPER_LEFT].Down = Input.GetKeyDown("joystick button 4");
+		bhGamePad[(int)GamePadButtons.BUMPER_RIGHT].Down = Input.GetKeyDown("joystick button 5");
+		// An axis of 0.6 sets the left trigger, -0.6 the right one, and 0.3 neither.
+		bhGamePad[(int)GamePadButtons.TRIGGER_LEFT].Down = Input.GetAxis("Triggers") > TRIGGER_SENSITIVITY;
+		bhGamePad[(int)GamePadButtons.TRIGGER_RIGHT].Down = Input.GetAxis("Triggers") < -TRIGGER_SENSITIVITY;
+		bhGamePad[(int)GamePadButtons.START].Down = Input.GetKeyDown("joystick button 7");
 		
 		v2LastThumbstickLeft.fX = v2ThumbstickLeft.fX;
 		v2LastThumbstickLeft.fY = v2ThumbstickLeft.fY;

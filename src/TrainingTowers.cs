@@ -247,9 +247,9 @@ class TrainingTowers : GameScene
 		
 		// Back key, two gamepad buttons or the close button return to the scene below this one,
 		// which is made visible and re-initialized.
-		if (GameInput.Clicked(ref GameInput.bhKeyboard[2]) ||
-		    GameInput.Clicked(ref GameInput.bhGamePad[4]) ||
-		    GameInput.Clicked(ref GameInput.bhGamePad[1]) ||
+		if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) ||
+		    GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) ||
+		    GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) ||
 		    gbmX.Clicked(iBtnX))
 		{
 			GameSceneManager.Scene[GameSceneManager.Scene.Count - 2].bVisible = true;

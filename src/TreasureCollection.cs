@@ -189,9 +189,9 @@ class TreasureCollection : GameScene
 			GameSprite.Update(ref gsTreasure[i]);
 		}
 		
-		if (GameInput.Clicked(ref GameInput.bhKeyboard[2]) ||
-		    GameInput.Clicked(ref GameInput.bhGamePad[4]) ||
-		    GameInput.Clicked(ref GameInput.bhGamePad[1]) ||
+		if (GameInput.Clicked(ref GameInput.bhKeyboard[(int)GameKeyboardButtons.ESCAPE]) ||
+		    GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.BACK]) ||
+		    GameInput.Clicked(ref GameInput.bhGamePad[(int)GamePadButtons.B]) ||
 		    gbmX.Clicked(iBtnX))
 		{
 			GameSceneManager.Scene[GameSceneManager.Scene.Count - 2].bVisible = true;
