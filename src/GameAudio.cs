@@ -93,7 +93,7 @@ public static class GameAudio
 		
 		audio[iNextSource].clip = sfx[iID].clip;
 		// Setting 80 with fVolume 0.5 gives 0.8 * 0.5 = 0.4.
-		audio[iNextSource].volume = ((float)GameDataManager.Data.iSoundEffectVolume / 100f) * fVolume;
+		audio[iNextSource].volume = (GameDataManager.Data.iSoundEffectVolume / 100f) * fVolume;
 		audio[iNextSource].Play();
 		
 		// Wrap to 0 after source 24, so the next call takes the next source in turn.

@@ -13,7 +13,7 @@ internal static class GameFileIO
 		TextAsset ta = (TextAsset)Resources.Load(sPath + sFile);
 		string sTempPath = Application.persistentDataPath + "/temp.txt";
 
-		System.IO.StreamWriter sw = new System.IO.StreamWriter(Application.persistentDataPath + "/temp.txt");
+		System.IO.StreamWriter sw = new System.IO.StreamWriter(sTempPath);
 		sw.Write(ta.text);
 		sw.Close();
 		

@@ -92,7 +92,7 @@ internal static class GameMusic
 		
 		// Update the music volume
 		if(audio != null)
-			audio.volume = ((float)GameDataManager.Data.iMusicVolume / 100.0f) * fMusicVolume;
+			audio.volume = (GameDataManager.Data.iMusicVolume / 100.0f) * fMusicVolume;
 	}
 
 	// *********************************************************************************************

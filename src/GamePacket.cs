@@ -37,7 +37,7 @@ internal static class GamePacket
 	public static double TotalTime()
 	{
 		// TickCount64 counts milliseconds since system start, so it does not wrap.
-		return (double)Environment.TickCount64;
+		return Environment.TickCount64;
 	}
 	
 	// *********************************************************************************************

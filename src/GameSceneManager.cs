@@ -70,7 +70,7 @@ internal static class GameSceneManager
 		
 		// Update each of the depths
 		for(int i = 0; i < Scene.Count; i++)
-			Scene[i].fBaseDepth = (float)i / (float)Scene.Count;
+			Scene[i].fBaseDepth = (float)i / Scene.Count;
 		
 		// Update music
 		GameMusic.Update();

@@ -14,8 +14,7 @@ internal static class GameScreen
 	public static void Initialize()
 	{
 		// The starting world size is captured once here.
-		Rect rect = OT.view.worldRect;
-		iOriginalResX = (int)rect.width;
+		iOriginalResX = (int)OT.view.worldRect.width;
 		iOriginalResY = (int)OT.view.worldRect.height;
 
 		iResChangeOffsetX = 0;

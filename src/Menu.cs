@@ -59,7 +59,7 @@ internal class Menu : GameScene
             gsBackground.v2Position = new GameVector((GameScreen.Width / 2), (GameScreen.Height / 2));
             // The scale follows height alone, so the art keeps its aspect ratio; with a 720 high
             // screen and a 1080 high image it is 0.667 on both axes.
-            gsBackground.v2Scale = new GameVector(((float)GameScreen.Height / gsBackground.fHeight), ((float)GameScreen.Height / gsBackground.fHeight));
+            gsBackground.v2Scale = new GameVector(GameScreen.Height / gsBackground.fHeight, GameScreen.Height / gsBackground.fHeight);
 
             gsTower.v2Position = new GameVector((GameScreen.Width / 2), (GameScreen.Height / 2));
             gsTower.v2Scale = new GameVector(gsBackground.v2Scale.fX, gsBackground.v2Scale.fY);
@@ -77,7 +77,7 @@ internal class Menu : GameScene
             gsBackground.fDepth = 0.01f;
             GameSprite.SetOrigin(ref gsBackground, gsBackground.fWidth / 2, gsBackground.fHeight / 2);
             gsBackground.v2Position = new GameVector((GameScreen.Width / 2), (GameScreen.Height / 2));
-            gsBackground.v2Scale = new GameVector(((float)GameScreen.Height / gsBackground.fHeight), ((float)GameScreen.Height / gsBackground.fHeight));
+            gsBackground.v2Scale = new GameVector(GameScreen.Height / gsBackground.fHeight, GameScreen.Height / gsBackground.fHeight);
 
             gsTower = new GameSprite("background_tower", 1);
             gsTower.fDepth = 0.015f;
@@ -135,8 +135,8 @@ internal class Menu : GameScene
         // re-initialized.
         gsBackground.v2Position.fX = GameScreen.Width / 2;
         gsBackground.v2Position.fY = GameScreen.Height / 2;
-        gsBackground.v2Scale.fX = ((float)GameScreen.Height / gsBackground.fHeight);
-        gsBackground.v2Scale.fY = ((float)GameScreen.Height / gsBackground.fHeight);
+        gsBackground.v2Scale.fX = GameScreen.Height / gsBackground.fHeight;
+        gsBackground.v2Scale.fY = GameScreen.Height / gsBackground.fHeight;
 
         gsTower.v2Position.fX = GameScreen.Width / 2;
         gsTower.v2Position.fY = GameScreen.Height / 2;
