@@ -150,7 +150,7 @@ internal class FauxScores : GameScene
         iBtnNextID = gbmDownload.AddButton("btn_style", new GameVector(GameScreen.Width / 2 + 75, GameScreen.Height / 2 + 185), GameString.BTN_NEXT);
 
         // Create the score chart positions.  Center the title position
-        v2TitlePosition = new GameVector((float)(GameScreen.Width / 2), (float)(GameScreen.Height / 2 - 220));
+        v2TitlePosition = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2 - 220);
 
         // The Score positions are based off of the maximum possible number of scores
         v2EntryNumberPosition = new GameVector[MAX_ENTRIES];
