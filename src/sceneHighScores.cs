@@ -118,6 +118,9 @@ class HighScores : GameScene
         }
         iBtnPrevID = gbmDownload.AddButton("btn_style", new GameVector(GameScreen.Width / 2 - 75, GameScreen.Height / 2 + 185), GameString.BTN_PREVIOUS);
         iBtnNextID = gbmDownload.AddButton("btn_style", new GameVector(GameScreen.Width / 2 + 75, GameScreen.Height / 2 + 185), GameString.BTN_NEXT);
+        // Previous and Next start disabled too, in case the list arrives before the first update.
+        gbmDownload.Button[iBtnPrevID].Disable(false);
+        gbmDownload.Button[iBtnNextID].Disable(false);
 
         v2TitlePosition = new GameVector(GameScreen.Width / 2, GameScreen.Height / 2 - 220);
 
